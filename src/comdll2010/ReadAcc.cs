@@ -34,7 +34,7 @@ namespace ValriNo
                 Process p = new System.Diagnostics.Process();                
                 p.StartInfo.CreateNoWindow = true;
                 p.StartInfo.UseShellExecute = false;
-                p.StartInfo.FileName = System.Environment.CurrentDirectory + @"\ZxrdCtrlAcc.exe";
+                p.StartInfo.FileName = Path.Combine(System.Environment.CurrentDirectory, "ZxrdCtrlAcc.exe");
                 p.StartInfo.Arguments = "\"" + path + "\" \"" + accXmlFile + "\"";
                 p.Start();
                     
