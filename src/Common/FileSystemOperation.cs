@@ -137,14 +137,19 @@ namespace Common
         }
 
         /// <summary>
-        /// 按行读取文件（不含行尾）；文件不存在时返回空列表
+        /// 按行读取文件（不含行尾）；没有BOM而内容是合法的UTF-8时按UTF-8读（如Python 3的程序），
+        /// 否则按给定编码；文件不存在时返回空列表
         /// </summary>
         public static List<string> ReadMultiFileToList(string fileName, string encodingName = "GB2312")
         {
             List<string> lines = new List<string>();
             try
             {
-                using (StreamReader sr = OpenText(fileName, encodingName))
+                byte[] bytes = File.ReadAllBytes(GetLocalPath(fileName));
+                Encoding encoding = GetEncoding(encodingName);
+                try { new UTF8Encoding(false, true).GetString(bytes); encoding = Encoding.UTF8; }
+                catch (Exception) { }
+                using (StreamReader sr = new StreamReader(new MemoryStream(bytes), encoding, true))
                 {
                     string line;
                     while ((line = sr.ReadLine()) != null) lines.Add(line);
