@@ -481,7 +481,7 @@ namespace ValriNo
                 }
             }
 
-            return tmpParagraphs;
+            return tmpParagraphs.Take(paraNum).ToArray();
         }
         //根据段落内容获取段落号
         private int GetParaNoByText(string docText, Paragraph[] pgphs)
@@ -2703,7 +2703,7 @@ namespace ValriNo
            
             //图表ID获取值
             if (docDrawings == null) docDrawings = GetDrawings(this.zipFilePath + @"word/document.xml");
-            for (int i = 0; i < docDrawings.Length; i++)
+            for (int i = 0; docDrawings != null && i < docDrawings.Length; i++)
             {
                 result.Append(i + 1); result.Append("\t");
                 result.Append(docDrawings[i].drawId); result.Append("\t");
