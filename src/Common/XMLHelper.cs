@@ -316,6 +316,7 @@ namespace Common
             {
                 if (child.NodeType != XmlNodeType.Element) continue;
                 string name = child.LocalName;
+                if (name == "Fallback" && child.NamespaceURI == "http://schemas.openxmlformats.org/markup-compatibility/2006") continue;   // mc:AlternateContent 只取 Choice（Fallback 重复同样的文字）
                 if (name == "t" && !HasElementChild(child))
                 {
                     sb.Append(child.InnerText).Append(sep);
