@@ -1122,11 +1122,11 @@ namespace ValriNo
                     else
                     {
                         xPath = "a:rPr/a:solidFill/a:srgbClr";
-                        curNode = XMLHelper.GetSonNodeByXpath(pptShape.spNode, xPath, "p", xmlNsDef, "a", xmlNsA, "0", "0", "0", "0");
+                        curNode = XMLHelper.GetSonNodeByXpath(arNode, xPath, "p", xmlNsDef, "a", xmlNsA, "0", "0", "0", "0");
                         if (curNode == null)
                         {
                             xPath = "a:rPr/a:solidFill/a:schemeClr";
-                            curNode = XMLHelper.GetSonNodeByXpath(pptShape.spNode, xPath, "p", xmlNsDef, "a", xmlNsA, "0", "0", "0", "0");
+                            curNode = XMLHelper.GetSonNodeByXpath(arNode, xPath, "p", xmlNsDef, "a", xmlNsA, "0", "0", "0", "0");
                         }
                     }
                     retStr = XMLHelper.GetTextAttrByNameAndNode(curNode, "val");
@@ -1263,7 +1263,7 @@ namespace ValriNo
                         retStr = XMLHelper.GetXmlNodeTextByXPath(tmpSlide, xPath, "r", xmlNS0, "0", "0", "0", "0", "0", "0");
                         if (propertyname == "HYTS")
                         {
-                            xPath = "a:r/a:rPr/a:hlinkClick[@r:id='" + tmpRid + "']";
+                            xPath = "//a:r/a:rPr/a:hlinkClick[@r:id='" + tmpRid + "']";
                             XmlNodeList curNodeList = XMLHelper.GetSonNodeListByXpath(pptShape.spNode, xPath, "p", xmlNsDef, "a", xmlNsA, "r", xmlNsR, "0", "0");
                             retStr = retStr + "[";
                             foreach (XmlNode tmpNode in curNodeList)
@@ -1662,7 +1662,7 @@ namespace ValriNo
                     retStr = XMLHelper.ReadNodeText(tcNode, "");
                     break;
                 case "HYTS":
-                    xPath = "a:r/a:rPr/a:hlinkClick";
+                    xPath = "//a:r/a:rPr/a:hlinkClick";
                     XmlNode curNode = XMLHelper.GetSonNodeByXpath(tcNode, xPath, "p", xmlNsDef, "a", xmlNsA, "0", "0", "0", "0");
                     String tmpRid = XMLHelper.GetTextAttrByNameAndNode(curNode, "r:id");
                     if (tmpRid.Trim() == "" || XMLHelper.ResultIsNULL(tmpRid))
@@ -1675,7 +1675,7 @@ namespace ValriNo
                         String xmlNS0 = "http://schemas.openxmlformats.org/package/2006/relationships";
                         xPath = "r:Relationships/r:Relationship[@Id='" + tmpRid + "']/@Target";
                         retStr = XMLHelper.GetXmlNodeTextByXPath(tmpSlide, xPath, "r", xmlNS0, "0", "0", "0", "0", "0", "0");
-                        xPath = "a:r/a:rPr/a:hlinkClick[@r:id='" + tmpRid + "']";
+                        xPath = "//a:r/a:rPr/a:hlinkClick[@r:id='" + tmpRid + "']";
                         XmlNodeList curNodeList = XMLHelper.GetSonNodeListByXpath(tcNode, xPath, "p", xmlNsDef, "a", xmlNsA, "r", xmlNsR, "0", "0");
                         retStr = retStr + "[";
                         foreach (XmlNode tmpNode in curNodeList)
