@@ -145,7 +145,9 @@ namespace Common
             List<string> lines = new List<string>();
             try
             {
-                byte[] bytes = File.ReadAllBytes(GetLocalPath(fileName));
+                MemoryStream ms = new MemoryStream();
+                using (FileStream fs = OpenShared(fileName)) fs.CopyTo(ms);
+                byte[] bytes = ms.ToArray();
                 Encoding encoding = GetEncoding(encodingName);
                 try { new UTF8Encoding(false, true).GetString(bytes); encoding = Encoding.UTF8; }
                 catch (Exception) { }
