@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text;
 using Models;
 using ValriNo;
 using Xunit;
@@ -21,6 +22,21 @@ namespace ValriNo.Tests
                 "^1^^FILEANSanswer.txt^EXIS◎2^^FILEANSanswer.txt^SIZE◎3^^FILEANSanswer.txt^TEXT◎4^^FILEANSmissing.txt^EXIS");
 
             Assert.Equal(new[] { "EXIST", "5", "Hello", "NULLFILE" }, values);
+        }
+
+        [Fact]
+        public void FileTextReadsUtf8WithoutBomAndStillGb2312()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "valrino-file");
+            Directory.CreateDirectory(dir);
+            File.WriteAllBytes(Path.Combine(dir, "note.txt"), new UTF8Encoding(false).GetBytes("hello 考生"));
+            File.WriteAllBytes(Path.Combine(dir, "note-gb.txt"), Encoding.GetEncoding("GB2312").GetBytes("hello 考生"));
+            CommonData.tmpString = dir + Path.DirectorySeparatorChar;
+
+            var values = new ReadFrontPage().GetUserDataListByItemString(Path.Combine(dir, "page.htm"),
+                "^1^^FILE000note.txt^TEXT◎2^^FILE000note-gb.txt^TEXT");
+
+            Assert.Equal(new[] { "hello 考生", "hello 考生" }, values);
         }
 
         [Fact]

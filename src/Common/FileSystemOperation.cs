@@ -45,6 +45,18 @@ namespace Common
             return new StreamReader(OpenShared(fileName), GetEncoding(encodingName), true);
         }
 
+        //读入整个文件再打开：有BOM时按BOM，没有BOM而内容是合法的UTF-8时按UTF-8，否则按给定编码
+        private static StreamReader OpenTextGuessUtf8(string fileName, string encodingName)
+        {
+            MemoryStream ms = new MemoryStream();
+            using (FileStream fs = OpenShared(fileName)) fs.CopyTo(ms);
+            byte[] bytes = ms.ToArray();
+            Encoding encoding = GetEncoding(encodingName);
+            try { new UTF8Encoding(false, true).GetString(bytes); encoding = Encoding.UTF8; }
+            catch (Exception) { }
+            return new StreamReader(new MemoryStream(bytes), encoding, true);
+        }
+
         /// <summary>
         /// 解压zip文件（docx/pptx/xlsx/fla）到目录，保留子目录；目录外的条目不解压
         /// </summary>
@@ -54,10 +66,10 @@ namespace Common
             {
                 string destPath = Path.GetFullPath(GetLocalPath(destDir));
                 if (!destPath.EndsWith(Path.DirectorySeparatorChar.ToString())) destPath += Path.DirectorySeparatorChar;
-                Directory.CreateDirectory(destPath);
-                //未标UTF-8的条目名按中文Windows的默认编码读
+                //未标UTF-8的条目名按中文Windows的默认编码读；打开了压缩文件才建目录
                 using (ZipArchive zip = ZipFile.Open(GetLocalPath(zipFile), ZipArchiveMode.Read, GetEncoding("GB2312")))
                 {
+                    Directory.CreateDirectory(destPath);
                     foreach (ZipArchiveEntry entry in zip.Entries)
                     {
                         string entryFile = Path.GetFullPath(Path.Combine(destPath, GetLocalPath(entry.FullName).TrimStart('/', '\\')));
@@ -121,14 +133,14 @@ namespace Common
         }
 
         /// <summary>
-        /// 读取整个文件的文本（默认GB2312，有BOM时按BOM）；文件不存在或读不了时返回空串。
+        /// 读取整个文件的文本（默认GB2312，有BOM时按BOM，没有BOM而内容是合法的UTF-8时按UTF-8）；文件不存在或读不了时返回空串。
         /// 第三个参数调用处都为空串，不使用
         /// </summary>
         public static string ReadMultiFileToStr(string fileName, string encodingName = "GB2312", string lineSplit = "")
         {
             try
             {
-                using (StreamReader sr = OpenText(fileName, encodingName))
+                using (StreamReader sr = OpenTextGuessUtf8(fileName, encodingName))
                 {
                     return sr.ReadToEnd();
                 }
@@ -145,13 +157,7 @@ namespace Common
             List<string> lines = new List<string>();
             try
             {
-                MemoryStream ms = new MemoryStream();
-                using (FileStream fs = OpenShared(fileName)) fs.CopyTo(ms);
-                byte[] bytes = ms.ToArray();
-                Encoding encoding = GetEncoding(encodingName);
-                try { new UTF8Encoding(false, true).GetString(bytes); encoding = Encoding.UTF8; }
-                catch (Exception) { }
-                using (StreamReader sr = new StreamReader(new MemoryStream(bytes), encoding, true))
+                using (StreamReader sr = OpenTextGuessUtf8(fileName, encodingName))
                 {
                     string line;
                     while ((line = sr.ReadLine()) != null) lines.Add(line);
