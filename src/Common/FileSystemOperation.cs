@@ -34,13 +34,13 @@ namespace Common
         }
 
         //共享方式只读打开文件（别的程序可同时写或删除）
-        private static FileStream OpenShared(string fileName)
+        internal static FileStream OpenShared(string fileName)
         {
             return new FileStream(GetLocalPath(fileName), FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete);
         }
 
         //按编码打开文本文件，有BOM时按BOM
-        private static StreamReader OpenText(string fileName, string encodingName)
+        internal static StreamReader OpenText(string fileName, string encodingName)
         {
             return new StreamReader(OpenShared(fileName), GetEncoding(encodingName), true);
         }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
+using Common;
 
 namespace gallaroPsd
 {
@@ -26,7 +27,7 @@ namespace gallaroPsd
             try
             {
                 XmlDocument doc = new XmlDocument();
-                using (FileStream fs = new FileStream(LocalPath(psdFile), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                using (FileStream fs = FileSystemOperation.OpenShared(psdFile))
                 {
                     if (!ReadPsd(new BinaryReader(fs), doc)) return;
                 }
@@ -36,18 +37,9 @@ namespace gallaroPsd
                 set.Indent = true;
                 set.Encoding = new UTF8Encoding(false);
                 using (XmlWriter w = XmlWriter.Create(ms, set)) doc.Save(w);
-                File.WriteAllBytes(LocalPath(xmlFile), ms.ToArray());
+                File.WriteAllBytes(FileSystemOperation.GetLocalPath(xmlFile), ms.ToArray());
             }
             catch (Exception) { }
-        }
-
-        /// <summary>
-        /// 系统分隔符为 / 时把 \ 当作目录分隔符
-        /// </summary>
-        private static string LocalPath(string path)
-        {
-            if (Path.DirectorySeparatorChar == '/') return path.Replace('\\', '/');
-            return path;
         }
 
         #region 文件结构
@@ -362,12 +354,10 @@ namespace gallaroPsd
         /// </summary>
         private static void AddPoints(XmlDocument doc, string pointFile)
         {
-            string path = LocalPath(pointFile ?? "");
-            if (!File.Exists(path)) return;
-            Encoding enc;
-            try { enc = Encoding.GetEncoding("GB2312"); }
-            catch (Exception) { enc = Encoding.UTF8; }
-            foreach (string line in File.ReadAllText(path, enc).Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries))
+            if (!File.Exists(FileSystemOperation.GetLocalPath(pointFile))) return;
+            string text;
+            using (StreamReader sr = FileSystemOperation.OpenText(pointFile, "GB2312")) text = sr.ReadToEnd();
+            foreach (string line in text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries))
             {
                 int bar = line.IndexOf('|');
                 if (bar < 0) continue;
