@@ -44,6 +44,7 @@ namespace ValriNo
          private bool FileOpen(string flaFileName, string flashExe = "")
          { try
             {
+                Layers = null; //打不开时不留上一个文件的层
                 //解压缩FLA
                 zipFilePath = System.IO.Path.GetDirectoryName(flaFileName);
                 zipFilePath = zipFilePath.Replace("\\", "/") + "/FLAX" + DateTime.Now.ToString("mmss") + StringOper.InitRandNum(15)+"/";
@@ -114,6 +115,7 @@ namespace ValriNo
              {
                MessageBox.Show(ex.Message.ToString());
              }
+             p.Dispose(); //程序照常运行，只放开句柄
          }
     
          private void FileClose(int noDel = 0)
@@ -1211,8 +1213,8 @@ namespace ValriNo
                                 xPath, "f", xmlNsDef);
                     }
                     if (parNode == null) return "NOText";
-                   xPath = "f:elements/f:DOMStaticText/f:textRuns/f:DOMTextRun/f:textAttrs/f:DOMTextAttrs";
-                    tmpNode = XMLHelper.GetSonNodeByXpath(tmpFrame.fmNode,
+                   xPath = "f:textRuns/f:DOMTextRun/f:textAttrs/f:DOMTextAttrs";
+                    tmpNode = XMLHelper.GetSonNodeByXpath(parNode,
                            xPath, "f", xmlNsDef);
                 switch (property)
                      {
@@ -1454,8 +1456,10 @@ namespace ValriNo
          {
              //返回用户标注文件值
               this.FileOpen(path, flashExe);
-             string valStr = GetUserValue(pRange, pProperty);
-            this.FileClose(1);
+             isSecond = false;
+             string valStr;
+             try { valStr = GetUserValue(pRange, pProperty); }
+             finally { this.FileClose(1); }
              return valStr;
          }
          private List<string> GetUserDataList( List<PingFenItem> paraPingItemList, string path, string flashExe = "")
@@ -1464,13 +1468,16 @@ namespace ValriNo
              this.FileOpen(path, flashExe);
              List<string> returnList = new List<string>();
              string tmpStr;
-             foreach (PingFenItem tmpItem in paraPingItemList)
+             try
              {
-                 isSecond = false;
-                 tmpStr = GetUserValue(tmpItem.pRange, tmpItem.pProperty);
-                 returnList.Add(tmpStr);
+                 foreach (PingFenItem tmpItem in paraPingItemList)
+                 {
+                     isSecond = false;
+                     tmpStr = GetUserValue(tmpItem.pRange, tmpItem.pProperty);
+                     returnList.Add(tmpStr);
+                 }
              }
-             this.FileClose();
+             finally { this.FileClose(); }
              return returnList;
          }
          /// <summary>
