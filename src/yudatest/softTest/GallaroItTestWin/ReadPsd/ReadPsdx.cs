@@ -543,6 +543,7 @@ namespace ValriNo
             if (getPathOK == "OK")
             {
                 string curvalue=GetUserValue(pRange,pProperty);
+                this.FileClose();
                 return curvalue;
             }
             return "noxmlfile";
