@@ -57,6 +57,17 @@ namespace ValriNo.Tests
         }
 
         [Fact]
+        public void EveryLayerUnderAMaskOrGuideIsMaskedOrGuided()
+        {
+            // data/layered.fla: Mask (mask) over Red and Blue, Path (guide) over Ball and "Ball 2", then Back
+            string fla = Path.Combine(Path.GetDirectoryName(CopyFla()), "layered.fla");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "layered.fla"), fla);
+            var values = new ReadFlax().GetUserDataListByItemString(fla,
+                "^1^^LAYR0101^TYPE◎2^^LAYR0201^TYPE◎3^^LAYR0401^TYPE◎4^^LAYRA001Ball 2^TYPE◎5^^LAYR0601^TYPE");
+            Assert.Equal(new[] { "masked", "masked", "guided", "guided", "normal" }, values);
+        }
+
+        [Fact]
         public void LetteredFramesCountFromFrame100()
         {
             // A5 = frame 105: inside Path's 120 frames, past Ball's 20

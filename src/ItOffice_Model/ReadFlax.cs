@@ -151,9 +151,11 @@ namespace ValriNo
                  {
                      string tmpstr = XMLHelper.GetTextAttrByNameAndNode(layers[i], "parentLayerIndex");
                      layerArr[i].layType = "normal";
-                     if (lastType == "guide" && tmpstr == (i - 1).ToString())
+                     int parentNo = StringOper.ObjectToInt(tmpstr); //父层：一个引导层、遮罩层下可有几层
+                     if (parentNo >= 0 && parentNo < i && tmpstr == parentNo.ToString()) lastType = layerArr[parentNo].layType;
+                     if (lastType == "guide" && tmpstr == parentNo.ToString())
                          layerArr[i].layType = "guided";
-                     if (lastType == "mask" && tmpstr == (i - 1).ToString())
+                     if (lastType == "mask" && tmpstr == parentNo.ToString())
                          layerArr[i].layType = "masked";
                  }
                  lastType = layerArr[i].layType;
