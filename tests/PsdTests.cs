@@ -30,6 +30,17 @@ namespace ValriNo.Tests
         }
 
         [Fact]
+        public void FindersDropSpacesFromTheLayerTextAndTheOtherNameAsFromTheKeyword()
+        {
+            // E: the text layer holding the words; V: the first text layer holding none of them;
+            // after |: A the other whole name, F a part of the other name
+            var values = new ReadPsdx().GetUserDataListByItemString(psd,
+                "^1^^TYSHEHELLO 你好^TEXT◎2^^TYSHVHELLO 你好^TEXT◎3^^LAYRANOPE|AHIDDEN LAYER^LYID◎4^^LAYRFNOPE|FDEN LAY^LYID");
+
+            Assert.Equal(new[] { "Hello 你好", "NULL", "5", "5" }, values);
+        }
+
+        [Fact]
         public void ListsLayersAndRefusesAFileThatIsNoPsd()
         {
             string layers = new ReadPsdx().GetPsdLayers(psd);

@@ -39,7 +39,7 @@ namespace ValriNo
                         if (layerNodeName == zName) return layerNode;
                         else if ((fName.Length > 1)
                             && (fName.Substring(0, 1) == "A")
-                            && (layerNodeName == fName.Substring(1)))
+                            && (layerNodeName == StringOper.DelSpace(fName.Substring(1))))
                         {
                             return layerNode;
                         }
@@ -78,7 +78,7 @@ namespace ValriNo
                             else
                             {
 
-                                layerNodeName = XMLHelper.GetSonStringByXpath(layerNode, "Font/TEXT").ToUpper();
+                                layerNodeName = StringOper.DelSpace(XMLHelper.GetSonStringByXpath(layerNode, "Font/TEXT").ToUpper());
                                 if (layerNodeName.IndexOf(zName) >= 0) return layerNode;
                             }                        
                         }
@@ -91,7 +91,7 @@ namespace ValriNo
                     {
                         if (XMLHelper.GetTextAttrByNameAndNode(layerNode, "ISTX") == "True")
                         {
-                            layerNodeName = XMLHelper.GetSonStringByXpath(layerNode, "Font/TEXT").ToUpper();
+                            layerNodeName = StringOper.DelSpace(XMLHelper.GetSonStringByXpath(layerNode, "Font/TEXT").ToUpper());
                             v = 0;
                             foreach (string uCh in v_list)
                             {
@@ -131,7 +131,7 @@ namespace ValriNo
                             return layerNode;
                         else if ((fName.Length > 1)
                             && (fName.Substring(0, 1) == "F")
-                            && (layerNodeName.IndexOf(fName.Substring(1)) >= 0))
+                            && (layerNodeName.IndexOf(StringOper.DelSpace(fName.Substring(1))) >= 0))
                         {
                             return layerNode;
                         }
