@@ -47,6 +47,26 @@ namespace ValriNo.Tests
             Assert.Equal(new[] { "B3*C3", "B4*C4", "NoFunction" }, Read("^1^^CELL1D3^FUNC◎2^^CELL1D4^FUNC◎3^^CELL1C2^FUNC"));
         }
 
+        // data/fill.xlsx (written with python's zipfile): one sheet Grid; A1 in a second cell format (numFmtId 10);
+        // D2 B2*$C$2+2 shared down to D3, an array formula in E2, A5 AVERAGE(A2:A4) shared right to B5
+        [Fact]
+        public void SameReaderReadsASecondWorkbookAfresh()
+        {
+            var reader = new ReadXlsx();
+            reader.GetUserDataListByItemString(Path.Combine(Data, "sales.xlsx"), "^1^^SHET1^NLST");
+            var values = reader.GetUserDataListByItemString(Path.Combine(Data, "fill.xlsx"), "^1^^SHET1^NLST◎2^^CELL1A1^CEDS");
+
+            Assert.Equal(new[] { "Grid-" + Suffix(6), "applyNumFmt1_numFmtId10_" + Suffix(8) }, values);
+        }
+
+        [Fact]
+        public void SharedFormulaMovesOnlyItsRelativeReferences()
+        {
+            var values = new ReadXlsx().GetUserDataListByItemString(Path.Combine(Data, "fill.xlsx"), "^1^^CELL1D3^FUNC◎2^^CELL1B5^FUNC");
+
+            Assert.Equal(new[] { "B3*$C$2+2", "AVERAGE(B2:B4)" }, values);
+        }
+
         [Fact]
         public void MissingSheetCellOrChartIsSaid()
         {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using System.IO;
+using System.Text.RegularExpressions;
 using Common;
 using Models;
 
@@ -16,6 +17,7 @@ namespace ValriNo
     public  class ReadXlsx
     {
         const string xmlNsDef ="http://schemas.openxmlformats.org/spreadsheetml/2006/main";
+        static readonly char[] digits = "0123456789".ToCharArray();
         private string[] sharedStrings;
         private Sheet[] sheets;
         private CellXfs[] cellXfsArr;
@@ -68,6 +70,7 @@ namespace ValriNo
             zipFilePath = Path.GetDirectoryName(xlsFileName);
             zipFilePath = zipFilePath.Replace("\\", "/")+"/XLSX"+ DateTime.Now.ToString("mmss") + StringOper.InitRandNum(15) + "/";
             new FileSystemOperation().UnZipFile(xlsFileName, zipFilePath);
+            sheets = null; cellXfsArr = null;   // 同一实例读下一个文件时不沿用上一个文件的工作表和样式
             sheets = GetSheets();
             if (sheets == null) return false;
             sharedStrings = GetSharedStrings();
@@ -157,7 +160,7 @@ namespace ValriNo
             {
                 if (shareStr.Trim() == sharedStrings[k].Trim()) return k;
             }
-            return 0;
+            return -1;
         }
 
         
@@ -177,13 +180,13 @@ namespace ValriNo
             if(sRefBegin.Length<2) return false;
             if(sRefEnd.Length<2) return false;
 
-            char Scol = cellName[0];
-            char Bcol = sRefBegin[0];
-            char Ecol = sRefEnd[0];
-            if (Scol > Ecol || Scol < Bcol) return false;
-            int Srow = StringOper.ObjectToInt(cellName.Substring(1));
-            int Brow = StringOper.ObjectToInt(sRefBegin.Substring(1));
-            int Erow = StringOper.ObjectToInt(sRefEnd.Substring(1));
+            string Scol = cellName.TrimEnd(digits).PadLeft(3);     // 列名右对齐后按字符比较，Z在AA之前
+            string Bcol = sRefBegin.TrimEnd(digits).PadLeft(3);
+            string Ecol = sRefEnd.TrimEnd(digits).PadLeft(3);
+            if (string.CompareOrdinal(Scol, Ecol) > 0 || string.CompareOrdinal(Scol, Bcol) < 0) return false;
+            int Srow = StringOper.ObjectToInt(cellName.Substring(Scol.Trim().Length));
+            int Brow = StringOper.ObjectToInt(sRefBegin.Substring(Bcol.Trim().Length));
+            int Erow = StringOper.ObjectToInt(sRefEnd.Substring(Ecol.Trim().Length));
             if (Srow > Erow || Srow < Brow) return false;
             return true;
         }
@@ -203,12 +206,13 @@ namespace ValriNo
 
             string cellName = cellName0.Trim();
             string scourceCell = scourceCell0.Trim();
-            string sourceCol = cellName.Substring(0, 1);
-            string sourceRow = cellName.Substring(1);
-            string Col=scourceCell.Substring(0,1);
-            string Row=scourceCell.Substring(1);
-            string tRetStr = sFunc0.Replace(Col, sourceCol);
-            tRetStr = tRetStr.Replace(Row, sourceRow);
+            string sourceCol = cellName.TrimEnd(digits);
+            string sourceRow = cellName.Substring(sourceCol.Length);
+            string Col=scourceCell.TrimEnd(digits);
+            string Row=scourceCell.Substring(Col.Length);
+            // 只换相对引用的列名和行号，不动函数名、常数和绝对引用
+            string tRetStr = Regex.Replace(sFunc0, "(?<![A-Z$])" + Col + "(?=\\$?[0-9])", sourceCol);
+            tRetStr = Regex.Replace(tRetStr, "(?<=[A-Z])" + Row + "(?![0-9(])", sourceRow);
             return tRetStr;
         }
 
@@ -262,7 +266,7 @@ namespace ValriNo
                     sheet[i].state = XMLHelper.GetTextAttrByNameAndNode(sheetNodes[i],"state");
 
                     // 开始处理共用式计算处理
-                    string sXPath = "e:worksheet/e:sheetData/e:row/e:c/e:f[@ref]";
+                    string sXPath = "e:worksheet/e:sheetData/e:row/e:c/e:f[@t='shared' and @ref]";
                     XmlNodeList sharedNodes = XMLHelper.GetXmlNodeListByXpath(zipFilePath + sheet[i].fileName, sXPath, "e", xmlNsDef, "0", "0", "0", "0", "0", "0");
                     int sheetFunLength = 20;
                     if(sharedNodes!=null) sheetFunLength = sharedNodes.Count + 20;
@@ -400,7 +404,7 @@ namespace ValriNo
                     if (exf["applyNumberFormat"] != null) cellXfsArr[i].applyNumFmt = exf["applyNumberFormat"].Value;
                     else cellXfsArr[i].applyNumFmt = "-1";
                     XmlNode node = XMLHelper.GetChildNodeByName(cellXfsNodes[i], "alignment");
-                    cellXfsArr[i].horizontal = XMLHelper.GetTextAttrByNameAndNode(cellXfsNodes[i], "horizontal");
+                    cellXfsArr[i].horizontal = XMLHelper.GetTextAttrByNameAndNode(node, "horizontal");
                 }
             }
             return cellXfsArr;
@@ -1409,26 +1413,38 @@ namespace ValriNo
         /// <returns></returns>
         public string  GetMemo(string path, string pRange, string pProperty)
         {
-            if (!FileOpen(path)) return "出错！";
+            try
+            {
+                if (!FileOpen(path)) return "出错！";
 
-            string returnVal = GetUserValue(pRange, pProperty);
+                string returnVal = GetUserValue(pRange, pProperty);
 
-            FileClose();
-            return returnVal;
+                return returnVal;
+            }
+            finally
+            {
+                FileClose();    // 打开失败或读取出错时也删除解压目录
+            }
         }
 
         private List<string> GetUserDataList(List<PingFenItem> paraPingItemList,string path)
         {
-            if (!FileOpen(path)) return null;
-            List<string> retList=new List<string>();
-            string valTmp;
-            foreach (var item in paraPingItemList)
+            try
             {
-                 valTmp = GetUserValue(item.pRange, item.pProperty);
-                 retList.Add(valTmp);
+                if (!FileOpen(path)) return null;
+                List<string> retList=new List<string>();
+                string valTmp;
+                foreach (var item in paraPingItemList)
+                {
+                     valTmp = GetUserValue(item.pRange, item.pProperty);
+                     retList.Add(valTmp);
+                }
+                return retList;
             }
-            FileClose();
-            return retList;
+            finally
+            {
+                FileClose();    // 打开失败或读取出错时也删除解压目录
+            }
         }
 
         public List<string> GetUserDataListByItemString(string path, string pingItemString,char split='◎')
