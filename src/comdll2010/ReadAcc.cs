@@ -29,15 +29,18 @@ namespace ValriNo
             if (!File.Exists(path)) return false;
 
             accXmlFile = path + ".xml";
+            FileSystemOperation.DeleteFile(accXmlFile);//不读上次留下的xml
             try
             {
-                Process p = new System.Diagnostics.Process();                
+                using (Process p = new System.Diagnostics.Process())
+                {
                 p.StartInfo.CreateNoWindow = true;
                 p.StartInfo.UseShellExecute = false;
                 p.StartInfo.FileName = Path.Combine(System.Environment.CurrentDirectory, "ZxrdCtrlAcc.exe");
                 p.StartInfo.Arguments = "\"" + path + "\" \"" + accXmlFile + "\"";
                 p.Start();
-                    
+                p.WaitForExit(20000);//等xml写完
+                }
             }
             catch (Exception)
             {
@@ -228,6 +231,7 @@ namespace ValriNo
                             string tSearchStr = StringOper.GetRightStr(tStr, "|");
                             xPathString = "sydalin" + "/" + "table" + "[@name='" + withTabl + "']" + "/" + "datas" + "/" + "data" + "[@" + tWithField + "='" + tSearchStr + "']";
                             nodelist = XMLHelper.GetXmlNodeListByXpath(accXmlFile, xPathString, "0", "0", "0", "0", "0", "0", "0", "0");
+                            if (nodelist == null) return "NODATA";//字段名不能用于XPath的场合
                             retString = "";
                             foreach (XmlNode tRow in nodelist)
                             {
@@ -242,7 +246,7 @@ namespace ValriNo
                             }
                             if (retString.IndexOf("|") == 0) //删除第一个|
                             {
-                                retString = (retString + " ").Substring(1);
+                                retString = retString.Substring(1);
                             }
                             break;
                         default: break;
@@ -263,10 +267,15 @@ namespace ValriNo
         /// <returns></returns>
         public string  GetMemo(string path, string pRange, string pProperty)
         {
-            FileOpen(path);
-            string returnString = GetUserValue(pRange, pProperty);
-            FileClose();
-            return returnString;
+            if (!FileOpen(path)) return "NULLFILE";
+            try
+            {
+                return GetUserValue(pRange, pProperty);
+            }
+            finally
+            {
+                FileClose();
+            }
         }
 
 
@@ -278,16 +287,21 @@ namespace ValriNo
         /// <returns></returns>
         private List<string> GetUserDataList(List<Models.PingFenItem> paraPingItemList, string path)
         {
-            FileOpen(path);
+            if (!FileOpen(path)) return StringOper.InitListByStr(paraPingItemList.Count, "NULLFILE");
             List<string> tList = new List<string>();
             string tStr="";
+            try
+            {
             foreach (Models.PingFenItem pItem in paraPingItemList)
             {
                 tStr=GetUserValue(pItem.pRange, pItem.pProperty);
                 tList.Add(tStr);
             }
-
+            }
+            finally
+            {
             FileClose();
+            }
             return tList;
 
         }
