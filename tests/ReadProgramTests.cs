@@ -67,17 +67,34 @@ namespace ValriNo.Tests
             string dir = Path.Combine(Path.GetTempPath(), "valrino-prog");
             Directory.CreateDirectory(dir);
             string pyFile = Path.Combine(dir, "run.py");
-            var lines = new List<string> { "x = 1", "print(\"a\", x, end=\" \")  # 注释", "print(x)" };
+            var lines = new List<string> { "x = 1", "print(\"a\", x, end=\" \")  # 注释", "# print(x)", "print(x)" };
 
             new AdditionalProg().InitPyFile(lines, pyFile, @"C:\ksdata\out.txt");
 
             Assert.Equal("fzxrd=open(r\"C:/ksdata/out.txt\",\"a\")\r\n" +
+                "fzxrdprint=lambda *args, **kwargs: print(*args, file=fzxrd, **kwargs)\r\n" +
                 "x = 1\r\n" +
                 "print(\"a\", x, end=\" \")  # 注释\r\n" +
-                "fzxrd.write(str((\"a\", x, \" \")  ))\r\n" +
+                "fzxrdprint(\"a\", x, end=\" \")  \r\n" +
+                "# print(x)\r\n" +
                 "print(x)\r\n" +
-                "fzxrd.write(str((x)))\r\n" +
+                "fzxrdprint(x)\r\n" +
                 "fzxrd.close()\r\n", File.ReadAllText(pyFile, Encoding.UTF8));
+        }
+
+        [Fact]
+        public void InitVbsFileQuotesPathsWithSpaces()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "valrino-prog");
+            Directory.CreateDirectory(dir);
+            string vbsFile = Path.Combine(dir, "run.vbs");
+
+            new AdditionalProg().InitVbsFile(@"C:\Program Files\Python34\python.exe", @"C:\My Exam\run.py", new List<string> { "5", "3" }, vbsFile);
+
+            Assert.Equal("set wshell=createobject(\"wscript.shell\")\r\n" +
+                "wshell.run \"\"\"C:\\Program Files\\Python34\\python.exe\"\" \"\"C:\\My Exam\\run.py\"\"\",1\r\n" +
+                "wscript.sleep 400\r\n" +
+                "wshell.sendkeys \"5\"&chr(13)&chr(10)&\"3\"&chr(13)&chr(10)", File.ReadAllText(vbsFile, Encoding.ASCII));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Data.OleDb;
 using System.Windows.Forms;
 using Models;
@@ -27,14 +28,14 @@ namespace ValriNo
                 StringBuilder vbsBuilder = new StringBuilder();
                 vbsBuilder.Append("set wshell=createobject(\"wscript.shell\")");
                 vbsBuilder.Append("\r\n");
-                vbsBuilder.Append("wshell.run \"" + exeFile + " " + progFile + "\",1");
+                vbsBuilder.Append("wshell.run \"\"\"" + exeFile + "\"\" \"\"" + progFile + "\"\"\",1");
                 vbsBuilder.Append("\r\n");
                 vbsBuilder.Append("wscript.sleep 400");
                 vbsBuilder.Append("\r\n");
                 vbsBuilder.Append("wshell.sendkeys ");
                 foreach (string sItem in inputList)
                 {
-                    vbsBuilder.Append("\"" + sItem + "\"" + "&chr(13)&chr(10)&");
+                    vbsBuilder.Append("\"" + Regex.Replace(sItem, @"[+^%~(){}\[\]]", "{$0}").Replace("\"", "\"\"") + "\"" + "&chr(13)&chr(10)&");
                 }
                 string vbsString = StringOper.DelRightChar(vbsBuilder.ToString(), '&');
                 FileSystemOperation.WriteFile(vbsFile, vbsString, "GB2312");
@@ -59,20 +60,18 @@ namespace ValriNo
                 StringBuilder pyBuilder = new StringBuilder();
                 pyBuilder.Append("fzxrd=open(r\"" + pyOutFile.Replace("\\", "/") + "\",\"a\")");
                 pyBuilder.Append("\r\n");
+                pyBuilder.Append("fzxrdprint=lambda *args, **kwargs: print(*args, file=fzxrd, **kwargs)");//print的输出同样写入fzxrd
+                pyBuilder.Append("\r\n");
 
                 foreach (string sItem in ksProgList)
                 {
                     pyBuilder.Append(sItem);
                     pyBuilder.Append("\r\n");
-                    if (sItem.IndexOf("print") >= 0)
+                    if (StringOper.GetLeftStr(sItem, "#").IndexOf("print") >= 0)
                     {
                         string pyWrite = StringOper.GetLeftStr(sItem, "#");
-                        pyWrite = pyWrite.Replace("end=", "");
-                        pyWrite = pyWrite.Replace("end =", "");
-                        pyWrite = pyWrite.Replace("end  =", "");
-                        pyWrite = pyWrite.Replace("end   =", "");
-                        pyBuilder.Append(pyWrite.Replace("print", "fzxrd.write(str("));
-                        pyBuilder.Append("))\r\n");
+                        pyBuilder.Append(pyWrite.Replace("print", "fzxrdprint"));
+                        pyBuilder.Append("\r\n");
                     }
                 }
                 pyBuilder.Append("fzxrd.close()");

@@ -165,7 +165,7 @@ namespace ValriNo
             List<string> Mylist = Common.StringOper.StrToList(curPropertString, 0, '↓');
             ap.InitVbsFile(exepath , progFile, Mylist ,vbsFile);
 
-            System.Diagnostics.Process.Start(vbsFile);
+            System.Diagnostics.Process.Start(vbsFile)?.Dispose();//只释放句柄，不结束程序
             }
             catch 
             {
