@@ -71,7 +71,7 @@ namespace ValriNo.Tests
 
             new AdditionalProg().InitPyFile(lines, pyFile, @"C:\ksdata\out.txt");
 
-            Assert.Equal("fzxrd=open(r\"C:/ksdata/out.txt\",\"a\")\r\n" +
+            Assert.Equal("fzxrd=open(r\"C:/ksdata/out.txt\",\"w\")\r\n" +
                 "fzxrdprint=lambda *args, **kwargs: print(*args, file=fzxrd, **kwargs)\r\n" +
                 "x = 1\r\n" +
                 "print(\"a\", x, end=\" \")  # 注释\r\n" +

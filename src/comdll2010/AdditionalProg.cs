@@ -58,7 +58,7 @@ namespace ValriNo
             try
             {
                 StringBuilder pyBuilder = new StringBuilder();
-                pyBuilder.Append("fzxrd=open(r\"" + pyOutFile.Replace("\\", "/") + "\",\"a\")");
+                pyBuilder.Append("fzxrd=open(r\"" + pyOutFile.Replace("\\", "/") + "\",\"w\")");//覆盖ReadOutFile写入的onFindexeFileFree
                 pyBuilder.Append("\r\n");
                 pyBuilder.Append("fzxrdprint=lambda *args, **kwargs: print(*args, file=fzxrd, **kwargs)");//print的输出同样写入fzxrd
                 pyBuilder.Append("\r\n");
