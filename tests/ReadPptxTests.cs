@@ -13,6 +13,10 @@ namespace ValriNo.Tests
     {
         private static readonly string Dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
         private static readonly string Pptx = Path.Combine(Dir, "slides.pptx");
+        // group-anim.pptx (written by hand): slide 1 text box "Title" with runs "Plain " (black) and "Rainbow" (red to blue
+        // gradient), and a group holding "Star" (id 4), which the slide's one animation targets; one master whose one layout
+        // is "Only Layout"; laser pointer colour FF0000
+        private static readonly string GroupAnim = Path.Combine(Dir, "group-anim.pptx");
 
         //值后缀：注册校验不通过时读取器附加的注册串前 n 位
         private static string Sfx(int n) { return CheckFile.getfunString(n - 1, 0); }
@@ -70,6 +74,30 @@ namespace ValriNo.Tests
 
             Assert.Equal(new[] { "https://example.com/[Visit us]" + Sfx(8), "https://example.com/score[90]",
                 "000000" + Sfx(7) }, values);
+        }
+
+        [Fact]
+        public void AnimatedGroupMemberAndMissingMasterAreReported()
+        {
+            var values = new ReadPptx().GetUserDataListByItemString(GroupAnim, "^1^^MSQC01C4^SQNS◎2^^MSQCM201^SQCT"
+                + "◎3^^TABLM201^TBCT◎4^^SLIDM2^PICT◎5^^SLIDM2^EECT◎6^^SLIDM2^LIST");
+
+            string s = Sfx(7);
+            Assert.Equal(new[] { "NOSHAPE", "NoMSQC", "0", "0" + s, "0" + s, "NOSHAPES" + s }, values.ToArray());
+        }
+
+        [Fact]
+        public void SecondFileGivesItsOwnLayoutRunGradientAndLaserColour()
+        {
+            var reader = new ReadPptx();
+            Assert.Equal("Blank Slide" + Sfx(7), reader.GetMemo(Pptx, "SLIDL2", "SPID"));
+            var values = reader.GetUserDataListByItemString(GroupAnim, "^1^^SLIDL1^SPID◎2^^SHAP01BTitle|Rainbow^TXGC◎3^^PREN00^FECO");
+
+            string s = Sfx(7);
+            Assert.Equal("Only Layout" + s, values[0]);
+            Assert.Contains("<a:srgbClr val=\"0000FF\" />", values[1]);
+            Assert.EndsWith(s, values[1]);
+            Assert.Equal("FF0000" + s, values[2]);
         }
     }
 }

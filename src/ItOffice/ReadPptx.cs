@@ -36,8 +36,10 @@ namespace ValriNo
             if (!File.Exists(presentation))
             {
                 errInfo = "presentation错误";
+                FileClose();
                 return false;
             }
+            layoutSlides = null;
             pptSlides = GetSlides();
             return true;
         }
@@ -316,10 +318,10 @@ namespace ValriNo
             {
                 //curYuanType == "L" 代表Layout
                 layoutSlides = GetLOSlides();
-                if (layoutSlides.Length < 1) return "NULL_Layout";
+                if (layoutSlides == null || layoutSlides.Length < 1) return "NULL_Layout";
                 secondYuanNo = StringOper.ObjectToInt(tmpRange.Substring(5, 1));
                 if (secondYuanNo < 1) secondYuanNo = 1;
-                if (secondYuanNo > layoutSlides.Length) secondYuanNo = layoutSlides.Length - 1;
+                if (secondYuanNo > layoutSlides.Length) secondYuanNo = layoutSlides.Length;
                 curSlide = GetSlideByNo(secondYuanNo, layoutSlides);
             }
             else if (curYuanType == "N" || curYuanType == "C")
@@ -330,6 +332,7 @@ namespace ValriNo
                 if (curYuanType == "N")
                 {
                     layoutSlides = GetLOSlides();
+                    if (layoutSlides == null) return "NULL_Layout";
                     curSlide = GetSlideById(rId, layoutSlides);
                 }
                 else
@@ -420,7 +423,7 @@ namespace ValriNo
                     retShapes = GetShapes(curSlide.sldFile);
                     if (parYuanFirst == "SQCT")
                     {
-                        return curTimings.Length.ToString();
+                        return curTimings == null ? "NoMSQC" : curTimings.Length.ToString();
                     }
                     if (retShapes == null) return "NOSHAPES";
                     if (curTimings == null) return "NoMSQC"; //空序列
@@ -454,6 +457,7 @@ namespace ValriNo
                     {
                         String spid = curTiming.spid;
                         ReadPptx.Shape ShapeItem = GetShapeById(spid, retShapes);
+                        if (ShapeItem == null) return "NOSHAPE";
                         retYuanValue = "id" + ShapeItem.spId + "-name" + ShapeItem.spName + "-size" + ShapeItem.spSize + "-text" + ShapeItem.spText + "-type" + ShapeItem.spType;
                         return retYuanValue;
                     }
@@ -462,7 +466,7 @@ namespace ValriNo
                 case "TABL":
                     String idsPath = "//a:graphicData/a:tbl";
                     XmlNodeList nodeList = XMLHelper.GetXmlNodeListByXpath(curSlide.sldFile, idsPath, "p", xmlNsDef, "a", xmlNsA, "0", "0", "0", "0");
-                    int tbCount = nodeList.Count;
+                    int tbCount = nodeList == null ? 0 : nodeList.Count;
                     if (parYuanFirst == "TBCT") retYuanValue = tbCount.ToString();
                     else if (wordNo > tbCount)
                     {
@@ -679,7 +683,7 @@ namespace ValriNo
                     xPath = "p:presentationPr/p:showPr/p:extLst/p:ext";
                     ndPre = XMLHelper.GetXmlNodeByXpath(presPropNode, xPath, "p", xmlNsDef, "0", "0", "0", "0", "0", "0");
                     String xmlNS14 = "http://schemas.microsoft.com/office/powerpoint/2010/main";
-                    retStr = XMLHelper.GetSonStringByXpath(ndPre, "p14:laserClr/a:srgbClr@val", "p14", xmlNS14, "a", xmlNsA, "0", "0", "0", "0");
+                    retStr = XMLHelper.GetSonStringByXpath(ndPre, "p14:laserClr/a:srgbClr/@val", "p14", xmlNS14, "a", xmlNsA, "0", "0", "0", "0");
                     break;
                 case "FYMD": //217
                     xPath = "p:presentationPr/p:showPr/@useTimings";
@@ -882,13 +886,13 @@ namespace ValriNo
                 case "PICT":
                     xPath = "//p:cSld/p:spTree/p:pic/p:nvPicPr/p:cNvPr[starts-with(@name,'图片')]";
                     ndLst = XMLHelper.GetXmlNodeListByXpath(pptSlide.sldFile, xPath, "p", xmlNsDef, "0", "0", "0", "0", "0", "0");
-                    retStr = ndLst.Count.ToString();
+                    retStr = ndLst == null ? "0" : ndLst.Count.ToString();
                     break;
                 case "EECT":
                     //<p:sp><p:nvSpPr><p:cNvPr id="16" name="WordArt 8">
                     xPath = "//p:cSld/p:spTree/p:sp/p:nvSpPr/p:cNvPr[starts-with(@name,'WordArt')]";
                     ndLst = XMLHelper.GetXmlNodeListByXpath(pptSlide.sldFile, xPath, "p", xmlNsDef, "0", "0", "0", "0", "0", "0");
-                    retStr = ndLst.Count.ToString();
+                    retStr = ndLst == null ? "0" : ndLst.Count.ToString();
                     break;
                 case "TEXT":
                     xPath = "p:sld|p:sldMaster";
@@ -898,6 +902,7 @@ namespace ValriNo
                 case "LIST": //列表资源串
                     StringBuilder curStringBuilder = new StringBuilder();
                     ReadPptx.Shape[] ShapeLst = GetShapes(pptSlide.sldFile);
+                    if (ShapeLst == null) return "NOSHAPES";
                     String deType = "-";
                     foreach (ReadPptx.Shape curShape in ShapeLst)
                     {
@@ -1145,7 +1150,7 @@ namespace ValriNo
                     else
                     {
                         xPath = "a:rPr/a:gradFill";
-                        curNode = XMLHelper.GetSonNodeByXpath(pptShape.spNode, xPath, "p", xmlNsDef, "a", xmlNsA, "0", "0", "0", "0");
+                        curNode = XMLHelper.GetSonNodeByXpath(arNode, xPath, "p", xmlNsDef, "a", xmlNsA, "0", "0", "0", "0");
                     }
                     retStr = XMLHelper.GetXmlStringByNode(curNode);
                     break;
