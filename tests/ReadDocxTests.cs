@@ -9,9 +9,14 @@ namespace ValriNo.Tests
     // data/sections.docx（LibreOffice 写出）：第一段是指向 _Toc 书签的目录行，
     // 第1节 A4 纵向（页眉 "Exam Header"）：1 标题 "Chapter One"，2 含粗体红字 "bold red" 的段落，3 段，表格 2×2，4 带图片（40*20 像素）的段落；
     // 第2节横向（空页眉）：5 带文本框 "Boxed note" 的段落，6 "Last paragraph."
+    // data/notice-nosect.docx（python zipfile 写出，没有节属性）：先是 Aspose 的评估说明段，其后 1 "It is " 加蓝字 "don't stop"，
+    // 2 "Pictures:" 带两张图片（40*20、30*10 像素），3 "Note " 带文本框（居中段落，绿字 "Green box"），4 "Last paragraph."
+    // data/table-only.docx：正文只有一个单元格 "Only cell" 的表格，没有段落、没有节属性
     public class ReadDocxTests
     {
         static readonly string Doc = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sections.docx");
+        static readonly string NoticeDoc = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "notice-nosect.docx");
+        static readonly string TableDoc = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "table-only.docx");
 
         // 许可检查不通过时值后面的后缀（段落号、节号为 rank 时）
         static string S(int rank) { return CheckFile.getfunString(rank + 5, 0); }
@@ -70,6 +75,42 @@ namespace ValriNo.Tests
             var values = Read("^1^^PAGE003^PSPW◎2^^HEA30PATX^TEXT◎3^^SHAP003^SIZE◎4^^CELL10305^TEXT◎5^^TABL20101^ROCT");
 
             Assert.Equal(new[] { "NoPage_sec3", "NoReference_sec3" + S(0), "NoDrwing", "NoCellNode", "NTBL" }, values);
+        }
+
+        [Fact]
+        public void ShapeRangesWithoutANumberAreRead()
+        {
+            // 只写四个字母的 SHAP 为第1个图形；页眉中不带编号的 SHAP 找不到图形
+            var values = Read("^1^^SHAP^PANO◎2^^HEAD0SHAP^EXIS");
+
+            Assert.Equal(new[] { "4" + S(1), "NoHeadShap" + S(0) }, values);
+        }
+
+        [Fact]
+        public void NoticeIsDroppedAndADocumentWithoutSectionsIsOneSection()
+        {
+            var values = new ReadDocx().GetUserDataListByItemString(NoticeDoc, "^1^^PATX004^TEXT◎2^^PATX005^TEXT◎3^^PAGE001^PSCF◎4^^PAGE001^PSCT");
+
+            Assert.Equal(new[] { "Last paragraph." + S(4), "OVERPARA", "1" + S(1), "4" + S(1) }, values);
+        }
+
+        [Fact]
+        public void QuotedWordsShapeTextAndWordSearchAreFound()
+        {
+            // 997：从该词（不分大小写）起连着后面各段取至多 100 字，词不在时从第一段起
+            var values = new ReadDocx().GetUserDataListByItemString(NoticeDoc,
+                "^1^^PATX001|don't^FTFC◎2^^SHAP003^FTFC◎3^^SHAP003^PFAL◎4^^PATX997last^TEXT◎5^^PATX997zzz^TEXT");
+
+            Assert.Equal(new[] { "0000FF" + S(1), "00AA00" + S(3), "center" + S(3), "Last paragraph.",
+                "It is don't stopPictures:Note Green boxLast paragraph." }, values);
+        }
+
+        [Fact]
+        public void BodyWithoutParagraphsIsOneEmptyParagraph()
+        {
+            var values = new ReadDocx().GetUserDataListByItemString(TableDoc, "^1^^PATX001^TEXT◎2^^PATX002^TEXT◎3^^CELL10101^TEXT");
+
+            Assert.Equal(new[] { S(1), "OVERPARA", "Only cell" }, values);
         }
     }
 }

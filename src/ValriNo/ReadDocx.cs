@@ -37,6 +37,7 @@ namespace ValriNo
             if (!File.Exists(xmlFileName))
             {
                 this.errInfo = "document.xml错误";
+                FileClose();
                 return false;
             }
             string xPath = "w:document/w:body/w:p";
@@ -45,6 +46,7 @@ namespace ValriNo
             paragraphs = GetParagraphs(xmlFileName, xPath, "body");
             if (paragraphs == null)
             {
+                FileClose();
                 return false;
             }
             
@@ -287,9 +289,12 @@ namespace ValriNo
 
             if (xNodes.Count == 0)
             {
+                secPr = new SectPr[] { new SectPr() };
                 secPr[0].SectNode = null;
                 secPr[0].sectNO = 0;
-                
+                secPr[0].sectText = sectTxtList[0];
+                secPr[0].Header = new HFReference();
+                secPr[0].Footer = new HFReference();
             }
 
             return secPr;
@@ -457,7 +462,7 @@ namespace ValriNo
                 }
             }
 
-            if (wpNodeList.Count == 0) { tmpParagraphs[0].paraNode = null; tmpParagraphs[0].paraText = ""; }
+            if (wpNodeList.Count == 0) { tmpParagraphs = new Paragraph[] { new Paragraph() }; tmpParagraphs[0].paraNode = null; tmpParagraphs[0].paraText = ""; paraNum = 1; }
 
 
             //20150426 软件相关报表说明
@@ -480,6 +485,7 @@ namespace ValriNo
                     tmpParagraphs[i] = tmpParagraphs[i+1];
                 }
             }
+            if (noEnd >= 0) paraNum--;
 
             return tmpParagraphs.Take(paraNum).ToArray();
         }
@@ -739,7 +745,8 @@ namespace ValriNo
                                 wordResult2.Append(this.paragraphs[end2].paraText);
                                 end2++;
                             }
-                            int no1 = wordResult2.ToString().IndexOf(testWords);
+                            int no1 = wordResult2.ToString().ToUpper().IndexOf(testWords.ToUpper());
+                            if (no1 < 0) no1 = 0;
                             int no2 = wordResult2.ToString().Length - no1;
                             if (no2 > 100) no2 = 100;
                             ret = wordResult2.ToString().Substring(no1, no2);
@@ -847,17 +854,17 @@ namespace ValriNo
                     Drawing curDrawing;
                     if (docDrawings == null) docDrawings = GetDrawings(this.zipFilePath + @"word/document.xml");
                     if (docDrawings == null) return "NoDrwingS";
-                    if (rangeType4.Substring(4, 1) == "A")
+                    if (rangeType4.PadRight(5).Substring(4, 1) == "A")
                     {
                         testWords = rangeType4.Substring(5);
                         curDrawing = GetDrawingByPicName(testWords, docDrawings);
                     }
-                    else if (rangeType4.Substring(4, 1) == "B")
+                    else if (rangeType4.PadRight(5).Substring(4, 1) == "B")
                     {
                         testWords = rangeType4.Substring(5);
                         curDrawing = GetDrawingByDrName(testWords, docDrawings);
                     }
-                    else if (rangeType4.Substring(4, 1) == "C")
+                    else if (rangeType4.PadRight(5).Substring(4, 1) == "C")
                     {
                         int imgId = StringOper.ObjectToInt(rangeType4.Substring(5));
                         curDrawing = GetDrawingById(imgId, docDrawings);
@@ -1137,13 +1144,15 @@ namespace ValriNo
             if (wordNo < 0) return "NOFind_Words";
 
             string tmpWord = wordsList[wordNo];
+            //词中可能有单引号，以concat拼成XPath字符串
+            string wordLiteral = "concat('" + tmpWord.Replace("'", "',\"'\",'") + "','')";
 
-            String xPath = "//w:r[position()>=" + wordNo + "]/w:t[contains(text(),'" + tmpWord + "')]";
+            String xPath = "//w:r[position()>=" + wordNo + "]/w:t[contains(text()," + wordLiteral + ")]";
 
             XmlNode rNode=XMLHelper.GetSonNodeByXpath(pNode, xPath, "w", xmlNsDef,  "0", "0", "0", "0", "0", "0");
             if (rNode == null)
             {
-                xPath = "//w:r/w:t[contains(text(),'" + tmpWord + "')]";
+                xPath = "//w:r/w:t[contains(text()," + wordLiteral + ")]";
                 rNode = XMLHelper.GetSonNodeByXpath(pNode, xPath, "w", xmlNsDef,  "0", "0", "0", "0", "0", "0");
             }
             //此处无论如何要有一个节点值
@@ -2257,15 +2266,15 @@ namespace ValriNo
 
            if (ret == "zxrdelseconditon" && (propertyname.Substring(0, 2) == "PF"))
            {
-               XmlNode xmlNode = XMLHelper.GetSonNodeByXpath(curDrawing.drawNode,"w:pPr","w",xmlNsDef,"0","0","0","0","0","0");
+               XmlNode xmlNode = XMLHelper.GetSonNodeByXpath(curDrawing.drawNode,"//w:pPr","w",xmlNsDef,"0","0","0","0","0","0");
                ret = GetParaValue(xmlNode, propertyname);
            }
 
             if (ret == "zxrdelseconditon" && propertyname.Substring(0, 2) == "FT")
             {
-                drawingNode = XMLHelper.GetSonNodeByXpath(curDrawing.drawNode, @"w:r/w:t[normalize-space(text())<>'']", "w", xmlNsDef, "0", "0", "0", "0", "0", "0");
+                drawingNode = XMLHelper.GetSonNodeByXpath(curDrawing.drawNode, @"//w:r/w:t[normalize-space(text())!='']", "w", xmlNsDef, "0", "0", "0", "0", "0", "0");
                 if (drawingNode == null){
-                    drawingNode =XMLHelper.GetSonNodeByXpath(curDrawing.drawNode, @"w:pPr/w:rPr", "w", xmlNsDef, "0", "0", "0", "0", "0", "0");
+                    drawingNode =XMLHelper.GetSonNodeByXpath(curDrawing.drawNode, @"//w:pPr/w:rPr", "w", xmlNsDef, "0", "0", "0", "0", "0", "0");
                 }
                 else
                 {
@@ -2309,8 +2318,8 @@ namespace ValriNo
             hfRef = sectPr.Footer;
             if (rangeType == "HEA") hfRef = sectPr.Header;
             string rId = hfRef.RDefault;
-            if (parRange.Substring(4, 1) == "1") rId = hfRef.RFirst;
-            if (parRange.Substring(4, 1) == "2") rId = hfRef.REven;
+            if (parRange.PadRight(5).Substring(4, 1) == "1") rId = hfRef.RFirst;
+            if (parRange.PadRight(5).Substring(4, 1) == "2") rId = hfRef.REven;
 
             string relFileName = FileSystemOperation.GetRelsFile(docFileName0);
 
@@ -2347,7 +2356,7 @@ namespace ValriNo
                 case "SHAP":
                     Drawing[] hfDrawings = GetDrawings(xmlFile);
                     Drawing curDrawing;
-                    if (condition1.Substring(4, 1) == "A")
+                    if (condition1.PadRight(5).Substring(4, 1) == "A")
                     {
                         imgId = condition1.Substring(5);
                         curDrawing = GetDrawingByPicName(imgId, hfDrawings);
