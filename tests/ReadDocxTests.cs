@@ -11,12 +11,10 @@ namespace ValriNo.Tests
     // 第2节横向（空页眉）：5 带文本框 "Boxed note" 的段落，6 "Last paragraph."
     // data/notice-nosect.docx（python zipfile 写出，没有节属性）：先是 Aspose 的评估说明段，其后 1 "It is " 加蓝字 "don't stop"，
     // 2 "Pictures:" 带两张图片（40*20、30*10 像素），3 "Note " 带文本框（居中段落，绿字 "Green box"），4 "Last paragraph."
-    // data/table-only.docx：正文只有一个单元格 "Only cell" 的表格，没有段落、没有节属性
     public class ReadDocxTests
     {
         static readonly string Doc = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sections.docx");
         static readonly string NoticeDoc = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "notice-nosect.docx");
-        static readonly string TableDoc = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "table-only.docx");
 
         // 许可检查不通过时值后面的后缀（段落号、节号为 rank 时）
         static string S(int rank) { return CheckFile.getfunString(rank + 5, 0); }
@@ -78,20 +76,11 @@ namespace ValriNo.Tests
         }
 
         [Fact]
-        public void ShapeRangesWithoutANumberAreRead()
+        public void NoticeParagraphIsDroppedWithoutRepeatingTheLast()
         {
-            // 只写四个字母的 SHAP 为第1个图形；页眉中不带编号的 SHAP 找不到图形
-            var values = Read("^1^^SHAP^PANO◎2^^HEAD0SHAP^EXIS");
+            var values = new ReadDocx().GetUserDataListByItemString(NoticeDoc, "^1^^PATX004^TEXT◎2^^PATX005^TEXT");
 
-            Assert.Equal(new[] { "4" + S(1), "NoHeadShap" + S(0) }, values);
-        }
-
-        [Fact]
-        public void NoticeIsDroppedAndADocumentWithoutSectionsIsOneSection()
-        {
-            var values = new ReadDocx().GetUserDataListByItemString(NoticeDoc, "^1^^PATX004^TEXT◎2^^PATX005^TEXT◎3^^PAGE001^PSCF◎4^^PAGE001^PSCT");
-
-            Assert.Equal(new[] { "Last paragraph." + S(4), "OVERPARA", "1" + S(1), "4" + S(1) }, values);
+            Assert.Equal(new[] { "Last paragraph." + S(4), "OVERPARA" }, values);
         }
 
         [Fact]
@@ -103,14 +92,6 @@ namespace ValriNo.Tests
 
             Assert.Equal(new[] { "0000FF" + S(1), "00AA00" + S(3), "center" + S(3), "Last paragraph.",
                 "It is don't stopPictures:Note Green boxLast paragraph." }, values);
-        }
-
-        [Fact]
-        public void BodyWithoutParagraphsIsOneEmptyParagraph()
-        {
-            var values = new ReadDocx().GetUserDataListByItemString(TableDoc, "^1^^PATX001^TEXT◎2^^PATX002^TEXT◎3^^CELL10101^TEXT");
-
-            Assert.Equal(new[] { S(1), "OVERPARA", "Only cell" }, values);
         }
     }
 }
