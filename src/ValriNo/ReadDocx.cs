@@ -1719,30 +1719,30 @@ namespace ValriNo
                 case "PFBR":
                 case "PFBB":
                     string ele = "left";
-                    StringBuilder sb7=new StringBuilder();
+                    StringBuilder borderText=new StringBuilder();
                     if (propertyname == "PFBT") ele = "top";
                     if (propertyname == "PFBR") ele = "right";
                     if (propertyname == "PFBB") ele = "bottom";
 
                     xPath1 = @"w:pBdr/w:" + ele;
 
-                    XmlNode node7 = XMLHelper.GetSonNodeByXpath(paraNode, xPath1, "w", xmlNsDef,  "0", "0", "0", "0", "0", "0");
-                    ele = XMLHelper.GetTextAttrByNameAndNode(node7, "w:val");
-                    sb7.Append("L");
-                    sb7.Append(ele);
-                    ele = XMLHelper.GetTextAttrByNameAndNode(node7, "w:sz");
-                    sb7.Append("-S");
-                    sb7.Append(ele);
-                    ele = XMLHelper.GetTextAttrByNameAndNode(node7, "w:color");
-                    sb7.Append("-C");
-                    sb7.Append(ele);
-                    ele = XMLHelper.GetTextAttrByNameAndNode(node7, "w:themeColor");
-                    sb7.Append("-T");
-                    sb7.Append(ele);
-                    ele = XMLHelper.GetTextAttrByNameAndNode(node7, "w:themeShade");
-                    sb7.Append("-H");
-                    sb7.Append(ele);
-                    ret = sb7.ToString();
+                    XmlNode borderNode = XMLHelper.GetSonNodeByXpath(paraNode, xPath1, "w", xmlNsDef,  "0", "0", "0", "0", "0", "0");
+                    ele = XMLHelper.GetTextAttrByNameAndNode(borderNode, "w:val");
+                    borderText.Append("L");
+                    borderText.Append(ele);
+                    ele = XMLHelper.GetTextAttrByNameAndNode(borderNode, "w:sz");
+                    borderText.Append("-S");
+                    borderText.Append(ele);
+                    ele = XMLHelper.GetTextAttrByNameAndNode(borderNode, "w:color");
+                    borderText.Append("-C");
+                    borderText.Append(ele);
+                    ele = XMLHelper.GetTextAttrByNameAndNode(borderNode, "w:themeColor");
+                    borderText.Append("-T");
+                    borderText.Append(ele);
+                    ele = XMLHelper.GetTextAttrByNameAndNode(borderNode, "w:themeShade");
+                    borderText.Append("-H");
+                    borderText.Append(ele);
+                    ret = borderText.ToString();
                     break;
                 case "PFNS":
                     paraNode = paraNode.ParentNode;//换到父节点
@@ -2001,30 +2001,30 @@ namespace ValriNo
                 case "CBSR":
                 case "CBSB":
                     string ele = "left";
-                    StringBuilder sb7 = new StringBuilder();
+                    StringBuilder borderText = new StringBuilder();
                     if (propertyname == "CBST") ele = "top";
                     if (propertyname == "CBSR") ele = "right";
                     if (propertyname == "CBSB") ele = "bottom";
 
                     xPath = "w:document/w:body/w:sectPr/w:pgBorders/w:" + ele;
 
-                    XmlNode node7 = XMLHelper.GetXmlNodeByXpath(xmlFileName, xPath, "w", xmlNsDef, "0", "0", "0", "0", "0", "0");
-                    ele = XMLHelper.GetTextAttrByNameAndNode(node7, "w:val");
-                    sb7.Append("L");
-                    sb7.Append(ele);
-                    ele = XMLHelper.GetTextAttrByNameAndNode(node7, "w:sz");
-                    sb7.Append("-S");
-                    sb7.Append(ele);
-                    ele = XMLHelper.GetTextAttrByNameAndNode(node7, "w:color");
-                    sb7.Append("-C");
-                    sb7.Append(ele);
-                    ele = XMLHelper.GetTextAttrByNameAndNode(node7, "w:themeColor");
-                    sb7.Append("-T");
-                    sb7.Append(ele);
-                    ele = XMLHelper.GetTextAttrByNameAndNode(node7, "w:themeShade");
-                    sb7.Append("-H");
-                    sb7.Append(ele);
-                    ret = sb7.ToString();
+                    XmlNode borderNode = XMLHelper.GetXmlNodeByXpath(xmlFileName, xPath, "w", xmlNsDef, "0", "0", "0", "0", "0", "0");
+                    ele = XMLHelper.GetTextAttrByNameAndNode(borderNode, "w:val");
+                    borderText.Append("L");
+                    borderText.Append(ele);
+                    ele = XMLHelper.GetTextAttrByNameAndNode(borderNode, "w:sz");
+                    borderText.Append("-S");
+                    borderText.Append(ele);
+                    ele = XMLHelper.GetTextAttrByNameAndNode(borderNode, "w:color");
+                    borderText.Append("-C");
+                    borderText.Append(ele);
+                    ele = XMLHelper.GetTextAttrByNameAndNode(borderNode, "w:themeColor");
+                    borderText.Append("-T");
+                    borderText.Append(ele);
+                    ele = XMLHelper.GetTextAttrByNameAndNode(borderNode, "w:themeShade");
+                    borderText.Append("-H");
+                    borderText.Append(ele);
+                    ret = borderText.ToString();
                     break;
                 case "STYL":
                     xmlFileName = this.zipFilePath + @"word/styles.xml";
