@@ -101,8 +101,8 @@ namespace ValriNo
             //连续分节
             XmlNode typeNode = null;
             //sect节属性中有否页眉
-            bool bHeader = false;
-            bool bFooter = false;
+            bool bNoHeader = false;
+            bool bNoFooter = false;
 
 
             SectPr[] secPr=new SectPr[xNodes.Count];
@@ -124,14 +124,14 @@ namespace ValriNo
                 if (typeNode == null)
                 {
                     xmlNode = XMLHelper.GetSonNodeByXpath(xNodes[i], "w:headerReference", "w", xmlNsDef, "0", "0", "0", "0", "0", "0");
-                    bHeader = xmlNode == null;
+                    bNoHeader = xmlNode == null;
                 }
                 else
                 {
-                    bHeader = false;
+                    bNoHeader = false;
                 }
                 
-                if (bHeader && i > 0)
+                if (bNoHeader && i > 0)
                 {
                     secPr[i].Header = secPr[i - 1].Header;
                 }
@@ -157,14 +157,14 @@ namespace ValriNo
                 if (typeNode == null)
                 {
                     xmlNode = XMLHelper.GetSonNodeByXpath(xNodes[i], "w:footerReference", "w", xmlNsDef, "0", "0", "0", "0", "0", "0");
-                    bFooter = xmlNode == null;
+                    bNoFooter = xmlNode == null;
                 }
                 else
                 {
-                    bFooter = false;
+                    bNoFooter = false;
                 }
                 
-                if (bFooter && i > 0)
+                if (bNoFooter && i > 0)
                 {
                     secPr[i].Footer = secPr[i - 1].Footer;
                 }
