@@ -943,7 +943,7 @@ namespace ValriNo
                     break;
                 case "STYL":
                     testWords = rangeType4.Substring(4);
-                    pNode = GetStlyeNode(testWords, propertyname);
+                    pNode = GetStyleNode(testWords, propertyname);
                     
                     if (propertyname.Substring(0, 2) == "PF")
                     {
@@ -996,7 +996,7 @@ namespace ValriNo
 
                     if (rangeType == "TABL") //XPath查找
                     {
-                        return getTableVlaue(propertyname, preXmlPath, tblNodeList.Count, trNum, tdNum, parRange);
+                        return getTableValue(propertyname, preXmlPath, tblNodeList.Count, trNum, tdNum, parRange);
                     }
                     else
                     {
@@ -1199,7 +1199,7 @@ namespace ValriNo
             return ret;
         }
         //根据样式名得到样式属性节点
-        private System.Xml.XmlNode GetStlyeNode(string styleName, string propertyname)
+        private System.Xml.XmlNode GetStyleNode(string styleName, string propertyname)
         {
             XmlNode retXmlNode = null;
             string docFileName = this.zipFilePath + @"word/styles.xml";
@@ -2539,7 +2539,7 @@ namespace ValriNo
         }
 
         //获取表格属性
-        private string getTableVlaue(string propertyname, string preXmlPath, int tblCount, int tRow, int tCol, string longPath)
+        private string getTableValue(string propertyname, string preXmlPath, int tblCount, int tRow, int tCol, string longPath)
         {
             string ret = "NoTableInfo";
             string xPath = "";
