@@ -542,7 +542,7 @@ namespace ValriNo
             string xPath = "//w:drawing|//w:r/w:pict";
             string wpNs = "http://schemas.openxmlformats.org/drawingml/2006/wordprocessingDrawing";
             string wpsNs = "http://schemas.microsoft.com/office/word/2010/wordprocessingShape";
-            string wpsNsA = "http://schemas.openxmlformats.org/drawingml/2006/picture";
+            string picNs = "http://schemas.openxmlformats.org/drawingml/2006/picture";
 
 
             //图片数
@@ -633,7 +633,7 @@ namespace ValriNo
                 if (XMLHelper.ResultIsNULL(tmpDrawings[i].drawPicName))
                 {
                     xPath = "a:graphic/a:graphicData/pic:pic/pic:nvPicPr/pic:cNvPr";
-                    XmlNode docPrNodeA = XMLHelper.GetSonNodeByXpath(anchorNode, xPath, "a", xmlNsA,"pic", wpsNsA, "0", "0", "0", "0");
+                    XmlNode docPrNodeA = XMLHelper.GetSonNodeByXpath(anchorNode, xPath, "a", xmlNsA,"pic", picNs, "0", "0", "0", "0");
                     tmpDrawings[i].drawPicName = XMLHelper.GetTextAttrByNameAndNode(docPrNodeA, "name");
 
                 }
@@ -2079,7 +2079,7 @@ namespace ValriNo
             //pic:pic
             string wpNs = "http://schemas.openxmlformats.org/drawingml/2006/wordprocessingDrawing";
             string wpsNs = "http://schemas.microsoft.com/office/word/2010/wordprocessingShape";
-            string wpsNsA = "http://schemas.openxmlformats.org/drawingml/2006/picture";
+            string picNs = "http://schemas.openxmlformats.org/drawingml/2006/picture";
 
             string xPath;
 
@@ -2147,12 +2147,12 @@ namespace ValriNo
                     break;
                 case "EDGE":
                     xPath = "wp:" + curDrawing.drawAnchorType + "/a:graphic/a:graphicData/pic:pic/pic:spPr/a:effectLst/a:softEdge";
-                    drawingNode = XMLHelper.GetSonNodeByXpath(curDrawing.drawNode, xPath, "wp", wpNs, "a", xmlNsA, "pic", wpsNsA, "0", "0");
+                    drawingNode = XMLHelper.GetSonNodeByXpath(curDrawing.drawNode, xPath, "wp", wpNs, "a", xmlNsA, "pic", picNs, "0", "0");
                     ret = XMLHelper.GetTextAttrByNameAndNode(drawingNode, "rad");
                     break;
                 case "EDTP":
                     xPath = "wp:" + curDrawing.drawAnchorType + "/a:graphic/a:graphicData/pic:pic/pic:spPr/a:effectLst/a:softEdge";
-                    drawingNode = XMLHelper.GetSonNodeByXpath(curDrawing.drawNode, xPath, "wp",wpNs, "a", xmlNsA, "pic", wpsNsA, "0", "0");
+                    drawingNode = XMLHelper.GetSonNodeByXpath(curDrawing.drawNode, xPath, "wp",wpNs, "a", xmlNsA, "pic", picNs, "0", "0");
                     ret = drawingNode == null ? "0" : "softEdge";
                     break;
                 case "NAME":
@@ -2174,14 +2174,14 @@ namespace ValriNo
                 case "SPLL":
                     xPath = "wp:" + curDrawing.drawAnchorType + "/graphic/graphicData/wsp/spPr/ln/prstDash";
                     xPath = "//pic:spPr/a:ln/a:prstDash";
-                    drawingNode = XMLHelper.GetSonNodeByXpath(curDrawing.drawNode, xPath, "pic", wpsNsA, "a", xmlNsA,  "0", "0", "0", "0");
+                    drawingNode = XMLHelper.GetSonNodeByXpath(curDrawing.drawNode, xPath, "pic", picNs, "a", xmlNsA,  "0", "0", "0", "0");
                     ret = XMLHelper.GetTextAttrByNameAndNode(drawingNode, "val");
                     if (XMLHelper.ResultIsNULL(ret)) ret = "solid";
                     break;
                 case "SPLF":
                     xPath = curDrawing.drawAnchorType + "/graphic/graphicData/wsp/spPr/ln/solidFill/srgbClr";
                     xPath = "//a:ln/a:solidFill/a:srgbClr/@val";
-                    ret = XMLHelper.GetSonStringByXpath(curDrawing.drawNode, xPath, "pic", wpsNsA, "a", xmlNsA,  "0", "0", "0", "0");
+                    ret = XMLHelper.GetSonStringByXpath(curDrawing.drawNode, xPath, "pic", picNs, "a", xmlNsA,  "0", "0", "0", "0");
                     break;
                 //填充
                 case "SPSH":
@@ -2236,7 +2236,7 @@ namespace ValriNo
                     break;
                 case "EFCT":
                     xPath = "wp:" + curDrawing.drawAnchorType + "/a:graphic/a:graphicData/pic:pic/pic:spPr";
-                    drawingNode = XMLHelper.GetSonNodeByXpath(curDrawing.drawNode, xPath, "wp", wpNs, "a", xmlNsA, "pic", wpsNsA, "0", "0");
+                    drawingNode = XMLHelper.GetSonNodeByXpath(curDrawing.drawNode, xPath, "wp", wpNs, "a", xmlNsA, "pic", picNs, "0", "0");
                     ret = GetXmlOuterValue(drawingNode, longPath);
                     break;
                 case "TXML":
