@@ -1021,14 +1021,14 @@ namespace ValriNo
                             }
                             if (propertyname.Substring(0, 2) == "FT")
                             {
-                                XmlNode fontInvNode = XMLHelper.GetSonNodeByXpath(pNode, "w:r/w:t", "w", xmlNsDef, "0", "0", "0", "0", "0", "0");
-                                if (fontInvNode == null)
+                                XmlNode textNode = XMLHelper.GetSonNodeByXpath(pNode, "w:r/w:t", "w", xmlNsDef, "0", "0", "0", "0", "0", "0");
+                                if (textNode == null)
                                 {
                                     pNode = XMLHelper.GetSonNodeByXpath(pNode, "w:pPr/w:rPr", "w", xmlNsDef, "0", "0", "0", "0", "0", "0");
                                 }
                                 else
                                 {
-                                    pNode = XMLHelper.GetChildNodeByName(fontInvNode.ParentNode, "rPr");
+                                    pNode = XMLHelper.GetChildNodeByName(textNode.ParentNode, "rPr");
                                 }
                                 ret = GetFontValue(pNode, propertyname);
 
@@ -1209,15 +1209,15 @@ namespace ValriNo
 
             if (styleNode == null) return retXmlNode;
 
-            XmlNode sdtContent = styleNode.ParentNode;
+            XmlNode styleElement = styleNode.ParentNode;
 
             if (propertyname.Substring(0, 2) == "PF")
             {
-                retXmlNode = XMLHelper.GetChildNodeByName(sdtContent, "pPr");
+                retXmlNode = XMLHelper.GetChildNodeByName(styleElement, "pPr");
             }
             if (propertyname.Substring(0, 2) == "FT")
             {
-                retXmlNode = XMLHelper.GetChildNodeByName(sdtContent, "rPr");
+                retXmlNode = XMLHelper.GetChildNodeByName(styleElement, "rPr");
             }
 
             return retXmlNode;
@@ -1474,8 +1474,8 @@ namespace ValriNo
                     if (xmlNode.LocalName == "hyperlink")
                     {
                         string hrefId = XMLHelper.GetTextAttrByNameAndNode(xmlNode, "r:id");
-                        string dnsFileName = this.zipFilePath + @"word/document.xml";
-                        string relsFileName = FileSystemOperation.GetRelsFile(dnsFileName);
+                        string xmlFileName = this.zipFilePath + @"word/document.xml";
+                        string relsFileName = FileSystemOperation.GetRelsFile(xmlFileName);
                         string xPath2 = "r:Relationships/r:Relationship[@Id='" + hrefId + @"']/@Target";
                         string hrefTarget = XMLHelper.GetXmlNodeTextByXPath(relsFileName, xPath2, "r", impRsNs, "0", "0", "0", "0", "0", "0");
                         ret = hrefTarget;
