@@ -420,7 +420,6 @@ namespace ValriNo
             
             for (int i = 0; i < wpNodeList.Count; i++)
             {
-                XmlNode picNode = XMLHelper.GetSonNodeByXpath(wpNodeList[i], "w:r/w:drawing", "w", xmlNsDef, "0", "0", "0", "0", "0", "0");
                 
                 
                 string anchor=XMLHelper.GetSonStringByXpath(wpNodeList[i], "w:hyperlink/@w:anchor", "w", xmlNsDef, "0", "0", "0", "0", "0", "0");
@@ -2094,7 +2093,6 @@ namespace ValriNo
                     string rNs = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
                     string embedId = XMLHelper.GetSonStringByXpath(curDrawing.drawNode, xPath, "a", xmlNsA, "r", rNs, "0", "0", "0", "0");
 
-                    string npathnodehtm = curDrawing.drawNode.OuterXml;
                     string relsFileName = this.zipFilePath + @"word/document.xml";
                     relsFileName = FileSystemOperation.GetRelsFile(relsFileName);
                     string impRsNs = @"http://schemas.openxmlformats.org/package/2006/relationships";
