@@ -1595,8 +1595,7 @@ namespace ValriNo
                     string attrAS = GetParaValue(paraNode, "PFAS");
                     if (attrBS.IndexOf("NONENor") >= 0) attrBS = "0";
                     if (attrAS.IndexOf("NONENor") >= 0) attrAS = "0";
-                    double tmp1 = StringOper.ObjectToNum(attrBS) + StringOper.ObjectToNum(attrAS);
-                    ret = tmp1.ToString();
+                    ret = (StringOper.ObjectToNum(attrBS) + StringOper.ObjectToNum(attrAS)).ToString();
                     break;
                 case "PFLS":
                     ret = GetStyleParaValue(paraNode, "spacing", "w:line");
@@ -2757,8 +2756,7 @@ namespace ValriNo
         public List<string> GetUserDataListByItemString(string path,string pingItemString, char split = '◎')
         {
             List<Models.PingFenItem> pingList = Models.PingFenItem.GetPingItemListByStr(pingItemString,split);           
-            List<string> xlsCell = GetUserDataList(pingList, path);
-            return xlsCell;
+            return GetUserDataList(pingList, path);
         }
 
 
