@@ -1190,7 +1190,7 @@ namespace ValriNo
                 length += nowNoEnd;
                 if (length >= wordsNo)
                 {
-                    wordsNode =wordsNode= XMLHelper.GetSonNodeByXpath(wordsNodeAll[j], "//w:rPr", "w", xmlNsDef,  "0", "0", "0", "0", "0", "0");
+                    wordsNode = XMLHelper.GetSonNodeByXpath(wordsNodeAll[j], "//w:rPr", "w", xmlNsDef,  "0", "0", "0", "0", "0", "0");
                     j = wordsNodeAll.Count + 2;
                 }
             }
