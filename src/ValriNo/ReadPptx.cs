@@ -24,14 +24,14 @@ namespace ValriNo
         private int regState = 0;
         #endregion
 
-        private bool FileOpen(String xlsFileName)
+        private bool FileOpen(String pptFileName)
         {
 
             regState = new CheckFile().getWinFileString();
             //解压到的目录
-            zipFilePath = Path.GetDirectoryName(xlsFileName);
+            zipFilePath = Path.GetDirectoryName(pptFileName);
             zipFilePath = zipFilePath.Replace(@"\", "/") + "/PPTX" + DateTime.Now.ToString("mmss") + StringOper.InitRandNum(15) + "/";
-            new FileSystemOperation().UnZipFile(xlsFileName, zipFilePath);
+            new FileSystemOperation().UnZipFile(pptFileName, zipFilePath);
             String presentation = zipFilePath + "ppt/presentation.xml";
             if (!File.Exists(presentation))
             {
