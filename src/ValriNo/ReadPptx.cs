@@ -270,8 +270,7 @@ namespace ValriNo
                 curTimings[i].start = XMLHelper.GetTextAttrByNameAndNode(ndsCTn[i], "nodeType");
 
                 xPath = "p:childTnLst/p:*/p:cBhvr/p:tgtEl/p:spTgt/@spid";
-                String spItem = XMLHelper.GetSonStringByXpath(ndsCTn[i], xPath, "p", xmlNsDef, "0", "0", "0", "0", "0", "0");
-                curTimings[i].spid = spItem;
+                curTimings[i].spid = XMLHelper.GetSonStringByXpath(ndsCTn[i], xPath, "p", xmlNsDef, "0", "0", "0", "0", "0", "0");
 
                 xPath = "p:childTnLst/p:*[contains(name(),'anim')]/p:cBhvr/p:cTn/@dur";  //anim:动画  cmd:
                 curTimings[i].dur = XMLHelper.GetSonStringByXpath(ndsCTn[i], xPath, "p", xmlNsDef, "0", "0", "0", "0", "0", "0");
@@ -455,8 +454,7 @@ namespace ValriNo
                     if (curTiming == null) return "NocurTiming";//407
                     if (parYuanFirst == "SQNS")
                     {
-                        String spid = curTiming.spid;
-                        ReadPptx.Shape ShapeItem = GetShapeById(spid, retShapes);
+                        ReadPptx.Shape ShapeItem = GetShapeById(curTiming.spid, retShapes);
                         if (ShapeItem == null) return "NOSHAPE";
                         retYuanValue = "id" + ShapeItem.spId + "-name" + ShapeItem.spName + "-size" + ShapeItem.spSize + "-text" + ShapeItem.spText + "-type" + ShapeItem.spType;
                         return retYuanValue;
