@@ -1487,22 +1487,22 @@ namespace ValriNo
         {
             StringBuilder retStr = new StringBuilder();
             String et;
-            String ead = "http://schemas.openxmlformats.org/drawingml/2006/diagram";
+            String dgmNs = "http://schemas.openxmlformats.org/drawingml/2006/diagram";
             String xPath = "";
             String tms = "";
             Dictionary<string, string> ceshi = new Dictionary<string, string>();
 
             xPath = "dgm:dataModel/dgm:ptLst/dgm:pt[dgm:t/a:p/a:r/a:t]";
-            XmlNodeList curNodeList = XMLHelper.GetXmlNodeListByXpath(xmlFile, xPath, "dgm", ead, "a", xmlNsA, "0", "0", "0", "0");
+            XmlNodeList curNodeList = XMLHelper.GetXmlNodeListByXpath(xmlFile, xPath, "dgm", dgmNs, "a", xmlNsA, "0", "0", "0", "0");
             foreach (XmlNode tmpNode in curNodeList)
             {
                 xPath = "dgm:t/a:p/a:r/a:t";
-                et = XMLHelper.GetSonStringByXpath(tmpNode, xPath, "dgm", ead, "a", xmlNsA, "0", "0", "0", "0");
+                et = XMLHelper.GetSonStringByXpath(tmpNode, xPath, "dgm", dgmNs, "a", xmlNsA, "0", "0", "0", "0");
                 tms = XMLHelper.GetTextAttrByNameAndNode(tmpNode, "modelId");
                 ceshi.Add(tms, et);
             }
             xPath = "dgm:dataModel/dgm:cxnLst/dgm:cxn[starts-with(@srcId,'{') and starts-with(@destId,'{') and @srcOrd]";//过滤真正联系
-            XmlNodeList curNodeList1 = XMLHelper.GetXmlNodeListByXpath(xmlFile, xPath, "dgm", ead, "0", "0", "0", "0", "0", "0");
+            XmlNodeList curNodeList1 = XMLHelper.GetXmlNodeListByXpath(xmlFile, xPath, "dgm", dgmNs, "0", "0", "0", "0", "0", "0");
             foreach (XmlNode tmpNode1 in curNodeList1)
             {
                 tms = XMLHelper.GetTextAttrByNameAndNode(tmpNode1, "srcId");
