@@ -1490,7 +1490,7 @@ namespace ValriNo
             String dgmNs = "http://schemas.openxmlformats.org/drawingml/2006/diagram";
             String xPath = "";
             String tms = "";
-            Dictionary<string, string> ceshi = new Dictionary<string, string>();
+            Dictionary<string, string> itemDic = new Dictionary<string, string>();
 
             xPath = "dgm:dataModel/dgm:ptLst/dgm:pt[dgm:t/a:p/a:r/a:t]";
             XmlNodeList curNodeList = XMLHelper.GetXmlNodeListByXpath(xmlFile, xPath, "dgm", dgmNs, "a", xmlNsA, "0", "0", "0", "0");
@@ -1499,18 +1499,18 @@ namespace ValriNo
                 xPath = "dgm:t/a:p/a:r/a:t";
                 et = XMLHelper.GetSonStringByXpath(tmpNode, xPath, "dgm", dgmNs, "a", xmlNsA, "0", "0", "0", "0");
                 tms = XMLHelper.GetTextAttrByNameAndNode(tmpNode, "modelId");
-                ceshi.Add(tms, et);
+                itemDic.Add(tms, et);
             }
             xPath = "dgm:dataModel/dgm:cxnLst/dgm:cxn[starts-with(@srcId,'{') and starts-with(@destId,'{') and @srcOrd]";//过滤真正联系
             XmlNodeList curNodeList1 = XMLHelper.GetXmlNodeListByXpath(xmlFile, xPath, "dgm", dgmNs, "0", "0", "0", "0", "0", "0");
             foreach (XmlNode tmpNode1 in curNodeList1)
             {
                 tms = XMLHelper.GetTextAttrByNameAndNode(tmpNode1, "srcId");
-                ceshi.TryGetValue(tms, out et);
+                itemDic.TryGetValue(tms, out et);
                 retStr.Append(et);
                 retStr.Append("-");
                 tms = XMLHelper.GetTextAttrByNameAndNode(tmpNode1, "destId");
-                ceshi.TryGetValue(tms, out et);
+                itemDic.TryGetValue(tms, out et);
                 retStr.Append(et);
                 retStr.Append("-");
                 et = XMLHelper.GetTextAttrByNameAndNode(tmpNode1, "srcOrd");
