@@ -995,8 +995,8 @@ namespace ValriNo
             String xPath;
             XmlNode curNode;
             String xmlNS1 = "http://schemas.microsoft.com/office/powerpoint/2010/main";
-            double cutOut = -123;
-            double yxlOut = -19232;
+            double shapeOut = -123;
+            double userOut = -19232;
             XmlNode arNode = null;
             if (longPath != "")
             {
@@ -1336,9 +1336,9 @@ namespace ValriNo
                 case "LAHG":
                 case "LRAT":
                     String propertyOname = propertyname.Replace("A","O");
-                    cutOut = StringOper.ObjectToNum(GetShapeInfo(pptShape, propertyOname, xmlSlideFile, "")); //方位
-                    yxlOut = StringOper.ObjectToNum(GetUserValue(longPath0, propertyOname)); //用户
-                    retStr = StringOper.ObjectToString(yxlOut - cutOut);
+                    shapeOut = StringOper.ObjectToNum(GetShapeInfo(pptShape, propertyOname, xmlSlideFile, "")); //方位
+                    userOut = StringOper.ObjectToNum(GetUserValue(longPath0, propertyOname)); //用户
+                    retStr = StringOper.ObjectToString(userOut - shapeOut);
                     break;
                 case "FMFC": //256
                     xPath = "p:spPr/a:solidFill/a:*[contains(name(),'Clr')]/@val";
