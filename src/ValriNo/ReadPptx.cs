@@ -24,14 +24,14 @@ namespace ValriNo
         private int regState = 0;
         #endregion
 
-        private bool FileOpen(String xlsFileName)
+        private bool FileOpen(String pptFileName)
         {
 
             regState = new CheckFile().getWinFileString();
             //解压到的目录
-            zipFilePath = Path.GetDirectoryName(xlsFileName);
+            zipFilePath = Path.GetDirectoryName(pptFileName);
             zipFilePath = zipFilePath.Replace(@"\", "/") + "/PPTX" + DateTime.Now.ToString("mmss") + StringOper.InitRandNum(15) + "/";
-            new FileSystemOperation().UnZipFile(xlsFileName, zipFilePath);
+            new FileSystemOperation().UnZipFile(pptFileName, zipFilePath);
             String presentation = zipFilePath + "ppt/presentation.xml";
             if (!File.Exists(presentation))
             {
@@ -270,8 +270,7 @@ namespace ValriNo
                 curTimings[i].start = XMLHelper.GetTextAttrByNameAndNode(ndsCTn[i], "nodeType");
 
                 xPath = "p:childTnLst/p:*/p:cBhvr/p:tgtEl/p:spTgt/@spid";
-                String spItem = XMLHelper.GetSonStringByXpath(ndsCTn[i], xPath, "p", xmlNsDef, "0", "0", "0", "0", "0", "0");
-                curTimings[i].spid = spItem;
+                curTimings[i].spid = XMLHelper.GetSonStringByXpath(ndsCTn[i], xPath, "p", xmlNsDef, "0", "0", "0", "0", "0", "0");
 
                 xPath = "p:childTnLst/p:*[contains(name(),'anim')]/p:cBhvr/p:cTn/@dur";  //anim:动画  cmd:
                 curTimings[i].dur = XMLHelper.GetSonStringByXpath(ndsCTn[i], xPath, "p", xmlNsDef, "0", "0", "0", "0", "0", "0");
@@ -455,8 +454,7 @@ namespace ValriNo
                     if (curTiming == null) return "NocurTiming";//407
                     if (parYuanFirst == "SQNS")
                     {
-                        String spid = curTiming.spid;
-                        ReadPptx.Shape ShapeItem = GetShapeById(spid, retShapes);
+                        ReadPptx.Shape ShapeItem = GetShapeById(curTiming.spid, retShapes);
                         if (ShapeItem == null) return "NOSHAPE";
                         retYuanValue = "id" + ShapeItem.spId + "-name" + ShapeItem.spName + "-size" + ShapeItem.spSize + "-text" + ShapeItem.spText + "-type" + ShapeItem.spType;
                         return retYuanValue;
@@ -997,8 +995,8 @@ namespace ValriNo
             String xPath;
             XmlNode curNode;
             String xmlNS1 = "http://schemas.microsoft.com/office/powerpoint/2010/main";
-            double cutOut = -123;
-            double yxlOut = -19232;
+            double shapeOut = -123;
+            double userOut = -19232;
             XmlNode arNode = null;
             if (longPath != "")
             {
@@ -1338,9 +1336,9 @@ namespace ValriNo
                 case "LAHG":
                 case "LRAT":
                     String propertyOname = propertyname.Replace("A","O");
-                    cutOut = StringOper.ObjectToNum(GetShapeInfo(pptShape, propertyOname, xmlSlideFile, "")); //方位
-                    yxlOut = StringOper.ObjectToNum(GetUserValue(longPath0, propertyOname)); //用户
-                    retStr = StringOper.ObjectToString(yxlOut - cutOut);
+                    shapeOut = StringOper.ObjectToNum(GetShapeInfo(pptShape, propertyOname, xmlSlideFile, "")); //方位
+                    userOut = StringOper.ObjectToNum(GetUserValue(longPath0, propertyOname)); //用户
+                    retStr = StringOper.ObjectToString(userOut - shapeOut);
                     break;
                 case "FMFC": //256
                     xPath = "p:spPr/a:solidFill/a:*[contains(name(),'Clr')]/@val";
@@ -1489,30 +1487,30 @@ namespace ValriNo
         {
             StringBuilder retStr = new StringBuilder();
             String et;
-            String ead = "http://schemas.openxmlformats.org/drawingml/2006/diagram";
+            String dgmNs = "http://schemas.openxmlformats.org/drawingml/2006/diagram";
             String xPath = "";
             String tms = "";
-            Dictionary<string, string> ceshi = new Dictionary<string, string>();
+            Dictionary<string, string> itemDic = new Dictionary<string, string>();
 
             xPath = "dgm:dataModel/dgm:ptLst/dgm:pt[dgm:t/a:p/a:r/a:t]";
-            XmlNodeList curNodeList = XMLHelper.GetXmlNodeListByXpath(xmlFile, xPath, "dgm", ead, "a", xmlNsA, "0", "0", "0", "0");
+            XmlNodeList curNodeList = XMLHelper.GetXmlNodeListByXpath(xmlFile, xPath, "dgm", dgmNs, "a", xmlNsA, "0", "0", "0", "0");
             foreach (XmlNode tmpNode in curNodeList)
             {
                 xPath = "dgm:t/a:p/a:r/a:t";
-                et = XMLHelper.GetSonStringByXpath(tmpNode, xPath, "dgm", ead, "a", xmlNsA, "0", "0", "0", "0");
+                et = XMLHelper.GetSonStringByXpath(tmpNode, xPath, "dgm", dgmNs, "a", xmlNsA, "0", "0", "0", "0");
                 tms = XMLHelper.GetTextAttrByNameAndNode(tmpNode, "modelId");
-                ceshi.Add(tms, et);
+                itemDic.Add(tms, et);
             }
             xPath = "dgm:dataModel/dgm:cxnLst/dgm:cxn[starts-with(@srcId,'{') and starts-with(@destId,'{') and @srcOrd]";//过滤真正联系
-            XmlNodeList curNodeList1 = XMLHelper.GetXmlNodeListByXpath(xmlFile, xPath, "dgm", ead, "0", "0", "0", "0", "0", "0");
+            XmlNodeList curNodeList1 = XMLHelper.GetXmlNodeListByXpath(xmlFile, xPath, "dgm", dgmNs, "0", "0", "0", "0", "0", "0");
             foreach (XmlNode tmpNode1 in curNodeList1)
             {
                 tms = XMLHelper.GetTextAttrByNameAndNode(tmpNode1, "srcId");
-                ceshi.TryGetValue(tms, out et);
+                itemDic.TryGetValue(tms, out et);
                 retStr.Append(et);
                 retStr.Append("-");
                 tms = XMLHelper.GetTextAttrByNameAndNode(tmpNode1, "destId");
-                ceshi.TryGetValue(tms, out et);
+                itemDic.TryGetValue(tms, out et);
                 retStr.Append(et);
                 retStr.Append("-");
                 et = XMLHelper.GetTextAttrByNameAndNode(tmpNode1, "srcOrd");
