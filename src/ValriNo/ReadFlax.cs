@@ -1157,13 +1157,13 @@ namespace ValriNo
                                    "/f:PropertyContainer[@id='Transformation']/f:Property[@id='Scale_" + tempXY + "']" +
                                    "/f:Keyframe[@timevalue>0]";
                              }
-                             double tstr22 = StringOper.ObjectToNum(GetAnchorRight(tmpFrame.fmNode, xPath));
+                             double keyframeScale = StringOper.ObjectToNum(GetAnchorRight(tmpFrame.fmNode, xPath));
                              xPath = "f:motionObjectXML/f:AnimationCore/f:PropertyContainer[@id='headContainer']" +
                                  "/f:PropertyContainer[@id='Transformation']/f:Property[@id='Scale_" + tempXY + "']" +
                                  "/f:Keyframe[@timevalue=0]";
                              tempval = StringOper.ObjectToNum(GetAnchorRight(tmpFrame.fmNode, xPath));
                              if (tempval <= 0) tempval = 1;
-                             tempval =  tstr22  / tempval;
+                             tempval =  keyframeScale  / tempval;
                              valStr = tempval.ToString();
                              #endregion
                              break;
@@ -1433,8 +1433,8 @@ namespace ValriNo
          public string GetFlaLayers(string path, string flashExe = "")
          { //返回层数列表
              StringBuilder sb = new StringBuilder();
-             bool okInt = this.FileOpen(path, flashExe);
-             if (!okInt) return "";
+             bool isOpen = this.FileOpen(path, flashExe);
+             if (!isOpen) return "";
              string flag = "\t";
              sb.Append("No"); sb.Append(flag); sb.Append("Name");
              sb.Append(flag); sb.Append("Type");
