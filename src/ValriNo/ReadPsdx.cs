@@ -139,19 +139,19 @@ namespace ValriNo
                     break;
                 case "M":
                 case "N":
-                    for (int xjn = 0; xjn < layerNodelist.Count; xjn++)
+                    for (int layerIndex = 0; layerIndex < layerNodelist.Count; layerIndex++)
                     {
-                        layerNodeName = StringOper.DelSpace(XMLHelper.GetTextAttrByNameAndNode(layerNodelist[xjn], "NAME").ToUpper());
+                        layerNodeName = StringOper.DelSpace(XMLHelper.GetTextAttrByNameAndNode(layerNodelist[layerIndex], "NAME").ToUpper());
                         if (layerNodeName == zName)
                         {
                             if (findClass == "M")
                             {
-                                if ((xjn + 1) < layerNodelist.Count) return layerNodelist[xjn + 1];
+                                if ((layerIndex + 1) < layerNodelist.Count) return layerNodelist[layerIndex + 1];
                                 else return null;
                             }
                             else
                             {
-                                if ((xjn - 1) >= 0) return layerNodelist[xjn - 1];
+                                if ((layerIndex - 1) >= 0) return layerNodelist[layerIndex - 1];
                                 else return null;
                             }
 
@@ -428,15 +428,15 @@ namespace ValriNo
 
 
             //测试5次
-            int jj = 0;
-            while (!System.IO.File.Exists(psdXmlFile) && jj < 4)
+            int tries = 0;
+            while (!System.IO.File.Exists(psdXmlFile) && tries < 4)
             {
 
 
                 gallaroPsd.Main2Xml.PsdToXml(p_FileFullPath, psdXmlFile, strPointFile);
 
                 System.Threading.Thread.Sleep(1000);
-                jj = jj + 1;
+                tries = tries + 1;
             }
             FileSystemOperation.DeleteFile(strPointFile);
 
