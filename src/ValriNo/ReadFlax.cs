@@ -94,8 +94,7 @@ namespace ValriNo
          }
          private static string WinFileName2JsflFile(string winFile)
          {
-             var jsflFile = winFile.Replace(":", "|").Replace("\\", "/");
-             return "file:///" + jsflFile;
+             return "file:///" + winFile.Replace(":", "|").Replace("\\", "/");
          }
          private static void AdminRun(string appExe, string args = "")
          {
@@ -200,8 +199,7 @@ namespace ValriNo
          //取帧值
          private Frame GetFrameByNo(int fmNo, Layer tmpLayer)
          {
-             Frame[] frames= this.GetFrames(tmpLayer);
-             return GetFrameByNo(fmNo, frames);
+             return GetFrameByNo(fmNo, this.GetFrames(tmpLayer));
          }
          private Frame GetFrameByNo(int fmNo, Frame[] frames)
          {
@@ -1416,8 +1414,7 @@ namespace ValriNo
          {
              XmlNode tempNode = XMLHelper.GetSonNodeByXpath(fmNode, xPath, "f", xmlNsDef);
              string ankStr = XMLHelper.GetTextAttrByNameAndNode(tempNode, "anchor");
-             string perStr = Common.StringOper.GetRightStr(ankStr, ",");
-             return perStr;
+             return Common.StringOper.GetRightStr(ankStr, ",");
          }
          private string GetXmlOuterValue(XmlNode parNode, string longPath)
          {
@@ -1488,8 +1485,7 @@ namespace ValriNo
          public List<string> GetUserDataListByItemString(string path, string pingItemString, char split = '◎', string flashExe = "")
          {
              List<PingFenItem> tempItemList = Models.PingFenItem.GetPingItemListByStr(pingItemString, split);
-             List<string> returnList = this.GetUserDataList(tempItemList , path, flashExe);
-             return returnList; 
+             return this.GetUserDataList(tempItemList , path, flashExe);
          }
         
  #endregion
