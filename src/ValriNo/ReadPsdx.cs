@@ -25,7 +25,6 @@ namespace ValriNo
         /// <returns>图层位置</returns>
         private XmlNode getLayerNode(string findClass, string zName0, string fName = "")
         {
-            XmlNode replyNode = null;
             XmlNodeList layerNodelist = XMLHelper.GetXmlNodeListByXpath(psdXmlFile, "gallaro_PSD_info/PSD_LAYERS/Psd_layer");
             string layerNodeName = "";
             string zName = StringOper.DelSpace(zName0);
@@ -169,7 +168,7 @@ namespace ValriNo
 
             }
 
-            return replyNode;
+            return null;
         }
         #endregion
 
