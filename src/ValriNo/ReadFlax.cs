@@ -112,7 +112,7 @@ namespace ValriNo
              }
              catch(System.Exception ex)
              {
-               MessageBox.Show(ex.Message.ToString());
+               MessageBox.Show(ex.Message);
              }
              p.Dispose(); //程序照常运行，只放开句柄
          }
