@@ -94,8 +94,7 @@ namespace ValriNo
          }
          private static string WinFileName2JsflFile(string winFile)
          {
-             var jsflFile = winFile.Replace(":", "|").Replace("\\", "/");
-             return "file:///" + jsflFile;
+             return "file:///" + winFile.Replace(":", "|").Replace("\\", "/");
          }
          private static void AdminRun(string appExe, string args = "")
          {
@@ -113,7 +112,7 @@ namespace ValriNo
              }
              catch(System.Exception ex)
              {
-               MessageBox.Show(ex.Message.ToString());
+               MessageBox.Show(ex.Message);
              }
              p.Dispose(); //程序照常运行，只放开句柄
          }
@@ -200,8 +199,7 @@ namespace ValriNo
          //取帧值
          private Frame GetFrameByNo(int fmNo, Layer tmpLayer)
          {
-             Frame[] frames= this.GetFrames(tmpLayer);
-             return GetFrameByNo(fmNo, frames);
+             return GetFrameByNo(fmNo, this.GetFrames(tmpLayer));
          }
          private Frame GetFrameByNo(int fmNo, Frame[] frames)
          {
@@ -1157,13 +1155,13 @@ namespace ValriNo
                                    "/f:PropertyContainer[@id='Transformation']/f:Property[@id='Scale_" + tempXY + "']" +
                                    "/f:Keyframe[@timevalue>0]";
                              }
-                             double tstr22 = StringOper.ObjectToNum(GetAnchorRight(tmpFrame.fmNode, xPath));
+                             double keyframeScale = StringOper.ObjectToNum(GetAnchorRight(tmpFrame.fmNode, xPath));
                              xPath = "f:motionObjectXML/f:AnimationCore/f:PropertyContainer[@id='headContainer']" +
                                  "/f:PropertyContainer[@id='Transformation']/f:Property[@id='Scale_" + tempXY + "']" +
                                  "/f:Keyframe[@timevalue=0]";
                              tempval = StringOper.ObjectToNum(GetAnchorRight(tmpFrame.fmNode, xPath));
                              if (tempval <= 0) tempval = 1;
-                             tempval =  tstr22  / tempval;
+                             tempval =  keyframeScale  / tempval;
                              valStr = tempval.ToString();
                              #endregion
                              break;
@@ -1416,8 +1414,7 @@ namespace ValriNo
          {
              XmlNode tempNode = XMLHelper.GetSonNodeByXpath(fmNode, xPath, "f", xmlNsDef);
              string ankStr = XMLHelper.GetTextAttrByNameAndNode(tempNode, "anchor");
-             string perStr = Common.StringOper.GetRightStr(ankStr, ",");
-             return perStr;
+             return Common.StringOper.GetRightStr(ankStr, ",");
          }
          private string GetXmlOuterValue(XmlNode parNode, string longPath)
          {
@@ -1433,8 +1430,8 @@ namespace ValriNo
          public string GetFlaLayers(string path, string flashExe = "")
          { //返回层数列表
              StringBuilder sb = new StringBuilder();
-             bool okInt = this.FileOpen(path, flashExe);
-             if (!okInt) return "";
+             bool isOpen = this.FileOpen(path, flashExe);
+             if (!isOpen) return "";
              string flag = "\t";
              sb.Append("No"); sb.Append(flag); sb.Append("Name");
              sb.Append(flag); sb.Append("Type");
@@ -1488,8 +1485,7 @@ namespace ValriNo
          public List<string> GetUserDataListByItemString(string path, string pingItemString, char split = '◎', string flashExe = "")
          {
              List<PingFenItem> tempItemList = Models.PingFenItem.GetPingItemListByStr(pingItemString, split);
-             List<string> returnList = this.GetUserDataList(tempItemList , path, flashExe);
-             return returnList; 
+             return this.GetUserDataList(tempItemList , path, flashExe);
          }
         
  #endregion

@@ -25,7 +25,6 @@ namespace ValriNo
         /// <returns>图层位置</returns>
         private XmlNode getLayerNode(string findClass, string zName0, string fName = "")
         {
-            XmlNode replyNode = null;
             XmlNodeList layerNodelist = XMLHelper.GetXmlNodeListByXpath(psdXmlFile, "gallaro_PSD_info/PSD_LAYERS/Psd_layer");
             string layerNodeName = "";
             string zName = StringOper.DelSpace(zName0);
@@ -139,19 +138,19 @@ namespace ValriNo
                     break;
                 case "M":
                 case "N":
-                    for (int xjn = 0; xjn < layerNodelist.Count; xjn++)
+                    for (int layerIndex = 0; layerIndex < layerNodelist.Count; layerIndex++)
                     {
-                        layerNodeName = StringOper.DelSpace(XMLHelper.GetTextAttrByNameAndNode(layerNodelist[xjn], "NAME").ToUpper());
+                        layerNodeName = StringOper.DelSpace(XMLHelper.GetTextAttrByNameAndNode(layerNodelist[layerIndex], "NAME").ToUpper());
                         if (layerNodeName == zName)
                         {
                             if (findClass == "M")
                             {
-                                if ((xjn + 1) < layerNodelist.Count) return layerNodelist[xjn + 1];
+                                if ((layerIndex + 1) < layerNodelist.Count) return layerNodelist[layerIndex + 1];
                                 else return null;
                             }
                             else
                             {
-                                if ((xjn - 1) >= 0) return layerNodelist[xjn - 1];
+                                if ((layerIndex - 1) >= 0) return layerNodelist[layerIndex - 1];
                                 else return null;
                             }
 
@@ -169,7 +168,7 @@ namespace ValriNo
 
             }
 
-            return replyNode;
+            return null;
         }
         #endregion
 
@@ -428,15 +427,15 @@ namespace ValriNo
 
 
             //测试5次
-            int jj = 0;
-            while (!System.IO.File.Exists(psdXmlFile) && jj < 4)
+            int tries = 0;
+            while (!System.IO.File.Exists(psdXmlFile) && tries < 4)
             {
 
 
                 gallaroPsd.Main2Xml.PsdToXml(p_FileFullPath, psdXmlFile, strPointFile);
 
                 System.Threading.Thread.Sleep(1000);
-                jj = jj + 1;
+                tries = tries + 1;
             }
             FileSystemOperation.DeleteFile(strPointFile);
 
