@@ -1378,7 +1378,7 @@ namespace ValriNo
 
         private int ColAlph2Num(string colName)
         {
-            if ((object)colName == null || colName.Length < 1) return 1;
+            if (colName == null || colName.Length < 1) return 1;
             if (DataValidate.IsInteger(colName)) return Convert.ToInt32(colName);
             string oneChar = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
             int nr = oneChar.IndexOf(colName.ToUpper()) + 1;
@@ -1387,7 +1387,7 @@ namespace ValriNo
 
         private string Num2ColAlph(string colName)
         {
-            if ((object)colName == null || colName.Length < 1) return "A";
+            if (colName == null || colName.Length < 1) return "A";
             if (DataValidate.IsInteger(colName))
             {
 
