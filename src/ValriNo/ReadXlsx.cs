@@ -1221,7 +1221,7 @@ namespace ValriNo
                         returnval = XMLHelper.GetXmlNodeTextByXPath(xmlFile, cficXpath, "e", xmlNsDef, "0", "0", "0", "0", "0", "0");
                         break;
                     case "RWBK":    //表的行间隔个数
-                        cficXpath = cficXpath = "e:worksheet/e:rowBreaks";
+                        cficXpath = "e:worksheet/e:rowBreaks";
                         XmlNode rbNode = XMLHelper.GetXmlNodeByXpath(xmlFile, cficXpath, "e", xmlNsDef, "0", "0", "0", "0", "0", "0");
                         returnval = "count=" + XMLHelper.GetTextAttrByNameAndNode(rbNode, "count");
                         returnval = returnval + "mancnt=" + XMLHelper.GetTextAttrByNameAndNode(rbNode, "manualBreakCount");
