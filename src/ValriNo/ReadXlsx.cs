@@ -234,8 +234,7 @@ namespace ValriNo
             int siNo = StringOper.ObjectToInt(XMLHelper.GetTextAttrByNameAndNode(fNode, "si"));
             if (siNo < 0 || siNo >= curSheet.shetSFun.Length) return "NoShared2";
             string sRef = curSheet.shetSFun[siNo].sref;
-            bool isIn = IsCellNameInRef(cellName, sRef);
-            if (!isIn) return "NoInRef";
+            if (!IsCellNameInRef(cellName, sRef)) return "NoInRef";
             string sFunStr = curSheet.shetSFun[siNo].sfun;
             string sSourceCell = curSheet.shetSFun[siNo].scell;
             retFunStr = GetSelfFunction(cellName, sRef, sSourceCell, sFunStr);
@@ -471,9 +470,8 @@ namespace ValriNo
                     if (propertyname == "COMM")
                     {
                         xmlFile = zipFilePath + "xl/comments" + curSheetNo + ".xml";
-                        string sNspace = xmlNsDef;
                         string xPath = "c:comments/c:commentList/c:comment[@ref='" + cellName + "']";
-                        nodeCell = XMLHelper.GetXmlNodeByXpath(xmlFile, xPath, "c", sNspace, "0", "0", "0", "0", "0", "0");
+                        nodeCell = XMLHelper.GetXmlNodeByXpath(xmlFile, xPath, "c", xmlNsDef, "0", "0", "0", "0", "0", "0");
                         returnval = XMLHelper.ReadNodeText(nodeCell, "") + CheckFile.getfunString(curSheetNo + 5, regState);
                     }
                     else
@@ -1314,11 +1312,10 @@ namespace ValriNo
                         cficXpath = "r:Relationships/r:Relationship[@Id='" + r1+ "']/@Target";
                         string r4 = XMLHelper.GetXmlNodeTextByXPath(r2, cficXpath, "r", r3, "0", "0", "0", "0", "0", "0");
                         r2 = FileSystemOperation.GetTargetFile(r2, r4);
-                        string m1 = xmlNsDef;
                         cficXpath = "r:table/@ref";
-                        string s1 = XMLHelper.GetXmlNodeTextByXPath(r2, cficXpath, "r", m1, "0", "0", "0", "0", "0", "0");
+                        string s1 = XMLHelper.GetXmlNodeTextByXPath(r2, cficXpath, "r", xmlNsDef, "0", "0", "0", "0", "0", "0");
                         cficXpath = "r:table/r:tableStyleInfo/@name";
-                        string s2 = XMLHelper.GetXmlNodeTextByXPath(r2, cficXpath, "r", m1, "0", "0", "0", "0", "0", "0");
+                        string s2 = XMLHelper.GetXmlNodeTextByXPath(r2, cficXpath, "r", xmlNsDef, "0", "0", "0", "0", "0", "0");
                         returnval = s1 + s2;
                         break;
                     case "PFMT":    //批注内容
@@ -1336,8 +1333,7 @@ namespace ValriNo
                         break;
 
                     case "BKCT":    //工作簿内工作表的个数，这时为发布工作簿做准备
-                        int bc = sheets.Length;
-                        returnval = bc.ToString();
+                        returnval = sheets.Length.ToString();
                         break;
                     case "NLST":    //工作簿内工作表的名单列表，第1个起
                         returnval = "";
@@ -1417,9 +1413,7 @@ namespace ValriNo
             {
                 if (!FileOpen(path)) return "出错！";
 
-                string returnVal = GetUserValue(pRange, pProperty);
-
-                return returnVal;
+                return GetUserValue(pRange, pProperty);
             }
             finally
             {
@@ -1450,8 +1444,7 @@ namespace ValriNo
         public List<string> GetUserDataListByItemString(string path, string pingItemString,char split='◎')
         {
             List<PingFenItem> pingList = PingFenItem.GetPingItemListByStr(pingItemString, split);
-            List<string> retlist = GetUserDataList(pingList, path);
-            return retlist;
+            return GetUserDataList(pingList, path);
         }
 
         private string zipFilePath = "";
