@@ -1304,19 +1304,19 @@ namespace ValriNo
                         returnval = XMLHelper.GetTextAttrByNameAndNode(csNode, "count");
                         break;
                     case "STYL":    //附加的Table的配色风格
-                        string rm = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+                        string relsp = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
                          cficXpath = "e:worksheet/e:tableParts/e:tablePart/@r:id";
-                        string r1 = XMLHelper.GetXmlNodeTextByXPath(xmlFile, cficXpath, "e", xmlNsDef,"r",rm, "0", "0", "0", "0");
-                        string r2 = FileSystemOperation.GetRelsFile(xmlFile);
-                        string r3 = "http://schemas.openxmlformats.org/package/2006/relationships";
-                        cficXpath = "r:Relationships/r:Relationship[@Id='" + r1+ "']/@Target";
-                        string r4 = XMLHelper.GetXmlNodeTextByXPath(r2, cficXpath, "r", r3, "0", "0", "0", "0", "0", "0");
-                        r2 = FileSystemOperation.GetTargetFile(r2, r4);
+                        string tableRid = XMLHelper.GetXmlNodeTextByXPath(xmlFile, cficXpath, "e", xmlNsDef,"r",relsp, "0", "0", "0", "0");
+                        string tableFile = FileSystemOperation.GetRelsFile(xmlFile);
+                        string rsNs = "http://schemas.openxmlformats.org/package/2006/relationships";
+                        cficXpath = "r:Relationships/r:Relationship[@Id='" + tableRid+ "']/@Target";
+                        string tableTarget = XMLHelper.GetXmlNodeTextByXPath(tableFile, cficXpath, "r", rsNs, "0", "0", "0", "0", "0", "0");
+                        tableFile = FileSystemOperation.GetTargetFile(tableFile, tableTarget);
                         cficXpath = "r:table/@ref";
-                        string s1 = XMLHelper.GetXmlNodeTextByXPath(r2, cficXpath, "r", xmlNsDef, "0", "0", "0", "0", "0", "0");
+                        string tableRef = XMLHelper.GetXmlNodeTextByXPath(tableFile, cficXpath, "r", xmlNsDef, "0", "0", "0", "0", "0", "0");
                         cficXpath = "r:table/r:tableStyleInfo/@name";
-                        string s2 = XMLHelper.GetXmlNodeTextByXPath(r2, cficXpath, "r", xmlNsDef, "0", "0", "0", "0", "0", "0");
-                        returnval = s1 + s2;
+                        string tableStyle = XMLHelper.GetXmlNodeTextByXPath(tableFile, cficXpath, "r", xmlNsDef, "0", "0", "0", "0", "0", "0");
+                        returnval = tableRef + tableStyle;
                         break;
                     case "PFMT":    //批注内容
                         string fileRF0 = FileSystemOperation.GetRelsFile(xmlFile);
