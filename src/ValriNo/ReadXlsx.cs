@@ -1319,12 +1319,12 @@ namespace ValriNo
                         returnval = tableRef + tableStyle;
                         break;
                     case "PFMT":    //批注内容
-                        string fileRF0 = FileSystemOperation.GetRelsFile(xmlFile);
-                        string fileN3 = "http://schemas.openxmlformats.org/package/2006/relationships";
+                        string commentsFile = FileSystemOperation.GetRelsFile(xmlFile);
+                        rsNs = "http://schemas.openxmlformats.org/package/2006/relationships";
                         cficXpath = "r:Relationships/r:Relationship[contains(@Target,'comments')] /@Target";
-                        string fileR1 = XMLHelper.GetXmlNodeTextByXPath(fileRF0, cficXpath, "r", fileN3, "0", "0", "0", "0", "0", "0");
-                        fileRF0 = FileSystemOperation.GetTargetFile(fileRF0, fileR1);
-                        returnval = FileSystemOperation.ReadMultiFileToStr(fileRF0, "GB2312");
+                        string commentsTarget = XMLHelper.GetXmlNodeTextByXPath(commentsFile, cficXpath, "r", rsNs, "0", "0", "0", "0", "0", "0");
+                        commentsFile = FileSystemOperation.GetTargetFile(commentsFile, commentsTarget);
+                        returnval = FileSystemOperation.ReadMultiFileToStr(commentsFile, "GB2312");
                         break;
                     case "TXML":    //整个表格的公式数据
                         cficXpath = "e:worksheet";
