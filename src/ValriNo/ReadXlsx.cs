@@ -1009,9 +1009,9 @@ namespace ValriNo
                             {
 
                                 string rStr="ABCDEFGHIJKLMNOPQRSTUVWXYZ".Substring(kr,1);
-                                string kr0 = GetUserValue(zeroCellName+rStr+parRange.Substring(5,1),"CEDC");
-                                if (sName.Trim().ToUpper()==kr0.Trim().ToUpper()) cCol=rStr;
-                                if (eName.Trim().ToUpper()==kr0.Trim().ToUpper()) cRow=rStr;
+                                string headerText = GetUserValue(zeroCellName+rStr+parRange.Substring(5,1),"CEDC");
+                                if (sName.Trim().ToUpper()==headerText.Trim().ToUpper()) cCol=rStr;
+                                if (eName.Trim().ToUpper()==headerText.Trim().ToUpper()) cRow=rStr;
                             }
                         }
 
