@@ -234,8 +234,7 @@ namespace ValriNo
             int siNo = StringOper.ObjectToInt(XMLHelper.GetTextAttrByNameAndNode(fNode, "si"));
             if (siNo < 0 || siNo >= curSheet.shetSFun.Length) return "NoShared2";
             string sRef = curSheet.shetSFun[siNo].sref;
-            bool isIn = IsCellNameInRef(cellName, sRef);
-            if (!isIn) return "NoInRef";
+            if (!IsCellNameInRef(cellName, sRef)) return "NoInRef";
             string sFunStr = curSheet.shetSFun[siNo].sfun;
             string sSourceCell = curSheet.shetSFun[siNo].scell;
             retFunStr = GetSelfFunction(cellName, sRef, sSourceCell, sFunStr);
@@ -471,9 +470,8 @@ namespace ValriNo
                     if (propertyname == "COMM")
                     {
                         xmlFile = zipFilePath + "xl/comments" + curSheetNo + ".xml";
-                        string sNspace = xmlNsDef;
                         string xPath = "c:comments/c:commentList/c:comment[@ref='" + cellName + "']";
-                        nodeCell = XMLHelper.GetXmlNodeByXpath(xmlFile, xPath, "c", sNspace, "0", "0", "0", "0", "0", "0");
+                        nodeCell = XMLHelper.GetXmlNodeByXpath(xmlFile, xPath, "c", xmlNsDef, "0", "0", "0", "0", "0", "0");
                         returnval = XMLHelper.ReadNodeText(nodeCell, "") + CheckFile.getfunString(curSheetNo + 5, regState);
                     }
                     else
@@ -1011,9 +1009,9 @@ namespace ValriNo
                             {
 
                                 string rStr="ABCDEFGHIJKLMNOPQRSTUVWXYZ".Substring(kr,1);
-                                string kr0 = GetUserValue(zeroCellName+rStr+parRange.Substring(5,1),"CEDC");
-                                if (sName.Trim().ToUpper()==kr0.Trim().ToUpper()) cCol=rStr;
-                                if (eName.Trim().ToUpper()==kr0.Trim().ToUpper()) cRow=rStr;
+                                string headerText = GetUserValue(zeroCellName+rStr+parRange.Substring(5,1),"CEDC");
+                                if (sName.Trim().ToUpper()==headerText.Trim().ToUpper()) cCol=rStr;
+                                if (eName.Trim().ToUpper()==headerText.Trim().ToUpper()) cRow=rStr;
                             }
                         }
 
@@ -1221,7 +1219,7 @@ namespace ValriNo
                         returnval = XMLHelper.GetXmlNodeTextByXPath(xmlFile, cficXpath, "e", xmlNsDef, "0", "0", "0", "0", "0", "0");
                         break;
                     case "RWBK":    //表的行间隔个数
-                        cficXpath = cficXpath = "e:worksheet/e:rowBreaks";
+                        cficXpath = "e:worksheet/e:rowBreaks";
                         XmlNode rbNode = XMLHelper.GetXmlNodeByXpath(xmlFile, cficXpath, "e", xmlNsDef, "0", "0", "0", "0", "0", "0");
                         returnval = "count=" + XMLHelper.GetTextAttrByNameAndNode(rbNode, "count");
                         returnval = returnval + "mancnt=" + XMLHelper.GetTextAttrByNameAndNode(rbNode, "manualBreakCount");
@@ -1306,28 +1304,27 @@ namespace ValriNo
                         returnval = XMLHelper.GetTextAttrByNameAndNode(csNode, "count");
                         break;
                     case "STYL":    //附加的Table的配色风格
-                        string rm = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+                        string relsp = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
                          cficXpath = "e:worksheet/e:tableParts/e:tablePart/@r:id";
-                        string r1 = XMLHelper.GetXmlNodeTextByXPath(xmlFile, cficXpath, "e", xmlNsDef,"r",rm, "0", "0", "0", "0");
-                        string r2 = FileSystemOperation.GetRelsFile(xmlFile);
-                        string r3 = "http://schemas.openxmlformats.org/package/2006/relationships";
-                        cficXpath = "r:Relationships/r:Relationship[@Id='" + r1+ "']/@Target";
-                        string r4 = XMLHelper.GetXmlNodeTextByXPath(r2, cficXpath, "r", r3, "0", "0", "0", "0", "0", "0");
-                        r2 = FileSystemOperation.GetTargetFile(r2, r4);
-                        string m1 = xmlNsDef;
+                        string tableRid = XMLHelper.GetXmlNodeTextByXPath(xmlFile, cficXpath, "e", xmlNsDef,"r",relsp, "0", "0", "0", "0");
+                        string tableFile = FileSystemOperation.GetRelsFile(xmlFile);
+                        string rsNs = "http://schemas.openxmlformats.org/package/2006/relationships";
+                        cficXpath = "r:Relationships/r:Relationship[@Id='" + tableRid+ "']/@Target";
+                        string tableTarget = XMLHelper.GetXmlNodeTextByXPath(tableFile, cficXpath, "r", rsNs, "0", "0", "0", "0", "0", "0");
+                        tableFile = FileSystemOperation.GetTargetFile(tableFile, tableTarget);
                         cficXpath = "r:table/@ref";
-                        string s1 = XMLHelper.GetXmlNodeTextByXPath(r2, cficXpath, "r", m1, "0", "0", "0", "0", "0", "0");
+                        string tableRef = XMLHelper.GetXmlNodeTextByXPath(tableFile, cficXpath, "r", xmlNsDef, "0", "0", "0", "0", "0", "0");
                         cficXpath = "r:table/r:tableStyleInfo/@name";
-                        string s2 = XMLHelper.GetXmlNodeTextByXPath(r2, cficXpath, "r", m1, "0", "0", "0", "0", "0", "0");
-                        returnval = s1 + s2;
+                        string tableStyle = XMLHelper.GetXmlNodeTextByXPath(tableFile, cficXpath, "r", xmlNsDef, "0", "0", "0", "0", "0", "0");
+                        returnval = tableRef + tableStyle;
                         break;
                     case "PFMT":    //批注内容
-                        string fileRF0 = FileSystemOperation.GetRelsFile(xmlFile);
-                        string fileN3 = "http://schemas.openxmlformats.org/package/2006/relationships";
+                        string commentsFile = FileSystemOperation.GetRelsFile(xmlFile);
+                        rsNs = "http://schemas.openxmlformats.org/package/2006/relationships";
                         cficXpath = "r:Relationships/r:Relationship[contains(@Target,'comments')] /@Target";
-                        string fileR1 = XMLHelper.GetXmlNodeTextByXPath(fileRF0, cficXpath, "r", fileN3, "0", "0", "0", "0", "0", "0");
-                        fileRF0 = FileSystemOperation.GetTargetFile(fileRF0, fileR1);
-                        returnval = FileSystemOperation.ReadMultiFileToStr(fileRF0, "GB2312");
+                        string commentsTarget = XMLHelper.GetXmlNodeTextByXPath(commentsFile, cficXpath, "r", rsNs, "0", "0", "0", "0", "0", "0");
+                        commentsFile = FileSystemOperation.GetTargetFile(commentsFile, commentsTarget);
+                        returnval = FileSystemOperation.ReadMultiFileToStr(commentsFile, "GB2312");
                         break;
                     case "TXML":    //整个表格的公式数据
                         cficXpath = "e:worksheet";
@@ -1336,8 +1333,7 @@ namespace ValriNo
                         break;
 
                     case "BKCT":    //工作簿内工作表的个数，这时为发布工作簿做准备
-                        int bc = sheets.Length;
-                        returnval = bc.ToString();
+                        returnval = sheets.Length.ToString();
                         break;
                     case "NLST":    //工作簿内工作表的名单列表，第1个起
                         returnval = "";
@@ -1378,7 +1374,7 @@ namespace ValriNo
 
         private int ColAlph2Num(string colName)
         {
-            if ((object)colName == null || colName.Length < 1) return 1;
+            if (colName == null || colName.Length < 1) return 1;
             if (DataValidate.IsInteger(colName)) return Convert.ToInt32(colName);
             string oneChar = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
             int nr = oneChar.IndexOf(colName.ToUpper()) + 1;
@@ -1387,7 +1383,7 @@ namespace ValriNo
 
         private string Num2ColAlph(string colName)
         {
-            if ((object)colName == null || colName.Length < 1) return "A";
+            if (colName == null || colName.Length < 1) return "A";
             if (DataValidate.IsInteger(colName))
             {
 
@@ -1417,9 +1413,7 @@ namespace ValriNo
             {
                 if (!FileOpen(path)) return "出错！";
 
-                string returnVal = GetUserValue(pRange, pProperty);
-
-                return returnVal;
+                return GetUserValue(pRange, pProperty);
             }
             finally
             {
@@ -1450,8 +1444,7 @@ namespace ValriNo
         public List<string> GetUserDataListByItemString(string path, string pingItemString,char split='◎')
         {
             List<PingFenItem> pingList = PingFenItem.GetPingItemListByStr(pingItemString, split);
-            List<string> retlist = GetUserDataList(pingList, path);
-            return retlist;
+            return GetUserDataList(pingList, path);
         }
 
         private string zipFilePath = "";
