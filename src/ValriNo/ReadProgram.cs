@@ -60,9 +60,9 @@ namespace ValriNo
                 case "BE12": rttValue = FindLineByWords(propertyname, -2) + FindLineByWords(propertyname, -1); break;
                 case "FRTO":
                     {
-                        string wa1 = Common.StringOper.GetLeftStr(propertyname, "|");
-                        string wa2 = Common.StringOper.GetRightStr(propertyname, "|");
-                        rttValue = FindLinesByFromTo(wa1, wa2);
+                        string wordFrom = Common.StringOper.GetLeftStr(propertyname, "|");
+                        string wordTo = Common.StringOper.GetRightStr(propertyname, "|");
+                        rttValue = FindLinesByFromTo(wordFrom, wordTo);
                     }
                     break;
                 case "FIND"://查找关键字
