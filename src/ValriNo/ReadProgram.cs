@@ -179,13 +179,13 @@ namespace ValriNo
         /// <returns></returns>
         private string FindLineByFound(int p, int post = 1)
         {
-            string replyString = "********found********";
+            string foundMarker = "********found********";
             string curLineString = "";
             int index = 0;
             for (int i = 0; i < proFileLineList.Count; i++)//
             {
                 curLineString = proFileLineList[i].ToLower();
-                if (curLineString.IndexOf(replyString) >= 0)
+                if (curLineString.IndexOf(foundMarker) >= 0)
                 {
                     index = index + 1;
                     if (index == p)
