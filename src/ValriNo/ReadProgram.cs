@@ -35,11 +35,11 @@ namespace ValriNo
 
             if (quString.Length < 4) return (rttValue + "rangeshort4");//右字符截取不足的场合
 
-            string zmxExeString = quString.Substring(0, 4).ToUpper();
+            string rangeType = quString.Substring(0, 4).ToUpper();
             string propertyname = propertyname0.Trim();
             int propertyNumInt = Common.StringOper.ObjectToInt(propertyname);
 
-            switch (zmxExeString)//以行为单位
+            switch (rangeType)//以行为单位
             {
                 case "LINE"://pProperty是第几行号
                     if ((propertyNumInt > this.proFileLineList.Count) || (propertyNumInt <= 0))
@@ -105,7 +105,7 @@ namespace ValriNo
                         Thread threadRead = new Thread(new ThreadStart(this.ReadOutFile));
                         threadRead.Start();
                         int waitTimeCount = 2000;//普通执行等待时间2000毫秒
-                        if (zmxExeString == "GOUT") waitTimeCount = 8000;
+                        if (rangeType == "GOUT") waitTimeCount = 8000;
                         Thread.Sleep(waitTimeCount);
                         rttValue = Common.FileSystemOperation.ReadMultiFileToStr(pyOutFile);//输出文件 PY执行的结果
 
@@ -137,7 +137,7 @@ namespace ValriNo
                     }
 
                     break;
-                default: rttValue = rttValue + "NoRangeType" + zmxExeString; break;//Range前4字符类型不对
+                default: rttValue = rttValue + "NoRangeType" + rangeType; break;//Range前4字符类型不对
 
             }
             return rttValue;
