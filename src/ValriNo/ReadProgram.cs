@@ -111,8 +111,8 @@ namespace ValriNo
 
                         if (rttValue.Trim() == "") rttValue = "onFindexeFileFree";//表示没有
 
-                        string licString = Common.FileSystemOperation.ReadSingleFile("C:\\ksdata\\288886.rar");
-                        if (licString != "keepdebugfiles")
+                        string debugFlag = Common.FileSystemOperation.ReadSingleFile("C:\\ksdata\\288886.rar");
+                        if (debugFlag != "keepdebugfiles")
                         {
                             Common.FileSystemOperation.DeleteFile(propFile);
                             Common.FileSystemOperation.DeleteFile(pyOutFile);
