@@ -33,9 +33,9 @@ namespace ValriNo
                 if (parRange.Substring(4, 3) == "UPG")//如果前面是UPG,为升级,则获得源目录作为基础
                 {
                     if (ksFullName == "") return "0";//如果为空,则不用查了
-                    System.IO.DirectoryInfo test = System.IO.Directory.GetParent(ksFullName);
-                    if (test == null) return "0";
-                    ksFullName = test.FullName;
+                    System.IO.DirectoryInfo parentDir = System.IO.Directory.GetParent(ksFullName);
+                    if (parentDir == null) return "0";
+                    ksFullName = parentDir.FullName;
                     if (ksFullName == null) return "0";
                 }
                 //跨目录处理
