@@ -91,8 +91,7 @@ namespace ValriNo
                         case "TCUT":
                             xPathString = "sydalin" + "/" + "table";
                             nodelist = XMLHelper.GetXmlNodeListByXpath(accXmlFile, xPathString, "0", "0", "0", "0", "0", "0", "0", "0");
-                            int tableCount = nodelist.Count;
-                            retString = tableCount.ToString();
+                            retString = nodelist.Count.ToString();
                             break;
                         case "PKEY":
                             xPathString = "sydalin" + "/" + "foreign_key[@pktbl='" + withTabl + "']/@pkeyname";
@@ -213,14 +212,12 @@ namespace ValriNo
                         case "FCNT":
                             xPathString = "sydalin" + "/" + "table" + "[@name='" + withTabl + "']" + "/" + "fields" + "/" + "field";
                             nodelist = XMLHelper.GetXmlNodeListByXpath(accXmlFile, xPathString, "0", "0", "0", "0", "0", "0", "0", "0");
-                            int tableCount = nodelist.Count;
-                            retString = tableCount.ToString();
+                            retString = nodelist.Count.ToString();
                             break;
                         case "DCNT":
                             xPathString = "sydalin" + "/" + "table" + "[@name='" + withTabl + "']" + "/" + "datas" + "/" + "data";
                             nodelist = XMLHelper.GetXmlNodeListByXpath(accXmlFile, xPathString, "0", "0", "0", "0", "0", "0", "0", "0");
-                            tableCount = nodelist.Count;
-                            retString = tableCount.ToString();
+                            retString = nodelist.Count.ToString();
                             break;
                         case "DATA":
                         case "DROW":
