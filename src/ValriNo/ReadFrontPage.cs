@@ -16,7 +16,6 @@ namespace ValriNo
             string myValue = "NONEMyValue";
             // 判断是不是文件的形式
             string tFlag = StringOper.GetLeftStr(parRange0.Trim(), "|");
-            string tStr = StringOper.GetRightStrDel(parRange0.Trim(), "|");
             if (tFlag.Length < 4) return myValue;
             string tFlg = tFlag.Substring(0, 4).ToUpper();
             string tFileValue = StringOper.GetLeftStr(propertyname0.Trim(), "|");
