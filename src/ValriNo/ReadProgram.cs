@@ -35,11 +35,11 @@ namespace ValriNo
 
             if (quString.Length < 4) return (rttValue + "rangeshort4");//右字符截取不足的场合
 
-            string zmxExeString = quString.Substring(0, 4).ToUpper();
+            string rangeType = quString.Substring(0, 4).ToUpper();
             string propertyname = propertyname0.Trim();
             int propertyNumInt = Common.StringOper.ObjectToInt(propertyname);
 
-            switch (zmxExeString)//以行为单位
+            switch (rangeType)//以行为单位
             {
                 case "LINE"://pProperty是第几行号
                     if ((propertyNumInt > this.proFileLineList.Count) || (propertyNumInt <= 0))
@@ -60,9 +60,9 @@ namespace ValriNo
                 case "BE12": rttValue = FindLineByWords(propertyname, -2) + FindLineByWords(propertyname, -1); break;
                 case "FRTO":
                     {
-                        string wa1 = Common.StringOper.GetLeftStr(propertyname, "|");
-                        string wa2 = Common.StringOper.GetRightStr(propertyname, "|");
-                        rttValue = FindLinesByFromTo(wa1, wa2);
+                        string wordFrom = Common.StringOper.GetLeftStr(propertyname, "|");
+                        string wordTo = Common.StringOper.GetRightStr(propertyname, "|");
+                        rttValue = FindLinesByFromTo(wordFrom, wordTo);
                     }
                     break;
                 case "FIND"://查找关键字
@@ -105,14 +105,14 @@ namespace ValriNo
                         Thread threadRead = new Thread(new ThreadStart(this.ReadOutFile));
                         threadRead.Start();
                         int waitTimeCount = 2000;//普通执行等待时间2000毫秒
-                        if (zmxExeString == "GOUT") waitTimeCount = 8000;
+                        if (rangeType == "GOUT") waitTimeCount = 8000;
                         Thread.Sleep(waitTimeCount);
                         rttValue = Common.FileSystemOperation.ReadMultiFileToStr(pyOutFile);//输出文件 PY执行的结果
 
                         if (rttValue.Trim() == "") rttValue = "onFindexeFileFree";//表示没有
 
-                        string licString = Common.FileSystemOperation.ReadSingleFile("C:\\ksdata\\288886.rar");
-                        if (licString != "keepdebugfiles")
+                        string debugFlag = Common.FileSystemOperation.ReadSingleFile("C:\\ksdata\\288886.rar");
+                        if (debugFlag != "keepdebugfiles")
                         {
                             Common.FileSystemOperation.DeleteFile(propFile);
                             Common.FileSystemOperation.DeleteFile(pyOutFile);
@@ -137,7 +137,7 @@ namespace ValriNo
                     }
 
                     break;
-                default: rttValue = rttValue + "NoRangeType" + zmxExeString; break;//Range前4字符类型不对
+                default: rttValue = rttValue + "NoRangeType" + rangeType; break;//Range前4字符类型不对
 
             }
             return rttValue;
@@ -179,13 +179,13 @@ namespace ValriNo
         /// <returns></returns>
         private string FindLineByFound(int p, int post = 1)
         {
-            string replyString = "********found********";
+            string foundMarker = "********found********";
             string curLineString = "";
             int index = 0;
             for (int i = 0; i < proFileLineList.Count; i++)//
             {
                 curLineString = proFileLineList[i].ToLower();
-                if (curLineString.IndexOf(replyString) >= 0)
+                if (curLineString.IndexOf(foundMarker) >= 0)
                 {
                     index = index + 1;
                     if (index == p)
