@@ -314,9 +314,7 @@ namespace ValriNo
         public List<string> GetUserDataListByItemString(string path, string pingItemString,char split = '◎')
         {
             List<Models.PingFenItem> tList = Models.PingFenItem.GetPingItemListByStr(pingItemString, split);
-            List<string> mList = GetUserDataList(tList, path); 
-
-            return mList;
+            return GetUserDataList(tList, path);
         }
          
     }

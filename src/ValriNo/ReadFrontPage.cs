@@ -96,9 +96,7 @@ namespace ValriNo
         {
             List<PingFenItem> myPingItemlist = PingFenItem.GetPingItemListByStr(pingItemString, split);
 
-            List<String> myList = GetUserDataList(myPingItemlist,  path);
-
-            return myList;
+            return GetUserDataList(myPingItemlist,  path);
         }
         #endregion
 

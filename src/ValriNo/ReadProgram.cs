@@ -310,9 +310,7 @@ namespace ValriNo
         {
 
             List<Models.PingFenItem> paraPingItemList = Models.PingFenItem.GetPingItemListByStr(pingItemString, split);
-            List<string> Mylist = this.GetUserDataList(paraPingItemList, path);
-
-            return Mylist;
+            return this.GetUserDataList(paraPingItemList, path);
         }
 
 
